@@ -7,7 +7,6 @@ namespace BraviDor.Data
     using BraviDor.Data.Mapping;
     using BraviDor.Data.Types;
     using BraviDor.Data.Utilities;
-    using BraviDor.Data.WellKnown;
 
     /// <summary>
     /// Describes a kind of action item: its script, the function it invokes, and the variable

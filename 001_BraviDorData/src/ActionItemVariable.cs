@@ -5,11 +5,11 @@ namespace BraviDor.Data
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
     using BraviDor.Data.Mapping;
+    using BraviDor.Data.Types;
     using BraviDor.Data.Utilities;
-    using BraviDor.Data.WellKnown;
 
     /// <summary>
-    /// A variable belonging to a single action item. Its scope is always ActionItemScope, and it
+    /// A variable belonging to a single action item. Its scope is always ActionItem, and it
     /// has no filters and no configuration category.
     /// </summary>
     [Serializable]
@@ -123,13 +123,13 @@ namespace BraviDor.Data
         /// Gets the variable scope.
         /// </summary>
         /// <value>
-        /// Always returns ActionItemScope.
+        /// Always returns ActionItem.
         /// </value>
         public VariableScope VariableScope
         {
             get
             {
-                return VariableScope.ActionItemScope;
+                return VariableScope.ActionItem;
             }
         }
 

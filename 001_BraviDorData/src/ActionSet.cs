@@ -5,7 +5,6 @@ namespace BraviDor.Data
     using System.Linq;
     using System.Xml.Serialization;
     using BraviDor.Data.Mapping;
-    using BraviDor.Data.WellKnown;
     using Newtonsoft.Json;
 
     /// <summary>

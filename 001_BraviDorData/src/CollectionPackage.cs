@@ -3,6 +3,7 @@ namespace BraviDor.Data
     using System;
     using System.Xml.Serialization;
     using BraviDor.Data.Mapping;
+    using BraviDor.Data.Types;
     using Newtonsoft.Json;
 
     /// <summary>

@@ -8,7 +8,6 @@ namespace BraviDor.Data
     using System.Xml.Serialization;
     using BraviDor.Data.Mapping;
     using BraviDor.Data.Types;
-    using BraviDor.Data.WellKnown;
     using Newtonsoft.Json;
 
     /// <summary>
@@ -125,7 +124,7 @@ namespace BraviDor.Data
             {
                 string pathToIcon = System.IO.Path.Combine(this.Path, "icon.png");
 
-                if (!File.Exists(pathToIcon))
+                if (!System.IO.File.Exists(pathToIcon))
                 {
                     return null;
                 }

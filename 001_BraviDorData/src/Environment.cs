@@ -527,10 +527,10 @@ namespace BraviDor.Data
             var fileName = System.IO.Path.GetFileNameWithoutExtension(file.Name);
             var fileExt = System.IO.Path.GetExtension(file.Name);
             var result = System.IO.Path.Combine(Path, file.PackageGuid == Guid.Empty ? System.IO.Path.Combine("config\\files", fileName + "." + file.Id.ToString() + fileExt) : System.IO.Path.Combine(@"config\packages\" + file.PackageGuid.ToString() + @"\Files", fileName + "." + file.Id.ToString() + fileExt));
-            if (File.Exists(result)) return result;
+            if (System.IO.File.Exists(result)) return result;
 
             result = System.IO.Path.Combine(Path, System.IO.Path.Combine("config\\files", file.Name + "." + file.Id.ToString()));
-            if (!File.Exists(result)) return string.Empty;
+            if (!System.IO.File.Exists(result)) return string.Empty;
 
             return result;
         }
@@ -575,7 +575,7 @@ namespace BraviDor.Data
 
             var result = System.IO.Path.Combine(Path, folder.PackageGuid == Guid.Empty ? System.IO.Path.Combine("config\\files", folder.Name + "." + folder.Id.ToString() + ".zip") : System.IO.Path.Combine(@"config\packages\" + folder.PackageGuid.ToString() + @"\Files", folder.Name + "." + folder.Id.ToString() + ".zip"));
 
-            if (!File.Exists(result)) return System.IO.Path.Combine(Path, System.IO.Path.Combine("config\\files", folder.Name + "." + folder.Id.ToString() + ".zip"));
+            if (!System.IO.File.Exists(result)) return System.IO.Path.Combine(Path, System.IO.Path.Combine("config\\files", folder.Name + "." + folder.Id.ToString() + ".zip"));
             return result;
         }
 

@@ -10,7 +10,7 @@ namespace BraviDor.Data
     /// Named, versioned group of packages, carrying metadata; it can be locked.
     /// </summary>
     [Serializable]
-    public class Layer : BraviDor.Data.IAMVersionObject, BraviDor.Data.Types.IAMObject, BraviDor.Data.IMetadataContainer, ILockable
+    public class Layer : BraviDor.Data.IAMVersionObject, BraviDor.Data.Types.IAMObject, BraviDor.Data.Types.IMetadataContainer, ILockable
     {
         public Guid Id { get; set; }
         public string Name { get; set; }

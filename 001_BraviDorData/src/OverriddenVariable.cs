@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.Serialization;
 using BraviDor.Data.Mapping;
+using BraviDor.Data.Types;
 using BraviDor.Data.Utilities;
 
 namespace BraviDor.Data

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using BraviDor.Data.Mapping;
+using BraviDor.Data.Types;
 using BraviDor.Data.Utilities;
 
 namespace BraviDor.Data
