@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using BraviDor.Data.BusinessObjects.Exceptions;
+using BraviDor.Data.BusinessObjects.Server.ServiceContracts;
+using BraviDor.Data.BusinessObjects.Validation;
+
+namespace BraviDor.Data.BusinessObjects
+{
+    /// <summary>
+    /// A business object that is stored on its own: it is fetched, created, updated and deleted
+    /// through the data portal hooks its type implements.
+    /// </summary>
+    [Serializable]
+    public abstract class ConcreteObject<T> : IBusinessPlaceholderItem, ISimpleValidatable, ICriteriaContainer
+        where T : ConcreteObject<T>
+    {
+        /// <summary>
+        /// True until the object is created in, or fetched from, its repository. A field, as the
+        /// uniqueness rules read it by name.
+        /// </summary>
+        public bool IsNew = true;
+
+        protected string TypeName => typeof(T).Name;
+
+        public Guid Id { get; set; }
+
+        public virtual string Name { get; set; }
+
+        public virtual IAmIcon Icon { get; set; }
+
+        public virtual IIdObject EnvironmentInfo { get; set; } = new IdObject(Guid.Empty);
+
+        /// <summary>
+        /// Validates, then creates the object when it is new and updates it otherwise.
+        /// </summary>
+        public virtual void Save()
+        {
+            var brokenRules = GetBrokenRules();
+            if (brokenRules.Any())
+            {
+                throw new InvalidBusinessObjectException($"{TypeName} \"{Name}\" is not valid:{System.Environment.NewLine}{brokenRules}");
+            }
+
+            DoSave();
+        }
+
+        protected void DoSave()
+        {
+            if (IsNew)
+            {
+                CreateInObject(this, EnvironmentInfo.Id);
+                IsNew = false;
+            }
+            else
+            {
+                DoUpdate();
+            }
+        }
+
+        protected virtual void DoUpdate()
+        {
+            UpdateInObject(this, EnvironmentInfo.Id);
+        }
+
+        public void Delete()
+        {
+            DeleteInObject(GetCriteria());
+        }
+
+        public Criteria GetCriteria()
+        {
+            return new Criteria(typeof(T), Id, EnvironmentInfo.Id);
+        }
+
+        public bool IsValid()
+        {
+            return !GetBrokenRules().Any();
+        }
+
+        public ValidationRules GetBrokenRules()
+        {
+            return ValidationRules.Of(this, GetCustomRules());
+        }
+
+        protected virtual List<IValidator> GetCustomRules()
+        {
+            return new List<IValidator>();
+        }
+
+        /// <summary>
+        /// An independent deep copy, with the same id.
+        /// </summary>
+        public virtual T Clone()
+        {
+            return (T)ObjectCloner.DeepCopy(this, GetType());
+        }
+
+        /// <summary>
+        /// The placeholder of the object this one hangs under in a tree; null at the top.
+        /// </summary>
+        protected internal virtual IBusinessPlaceholderItem GetParentPlaceholderItem()
+        {
+            return null;
+        }
+
+        protected virtual object GetIdValue()
+        {
+            return Id;
+        }
+
+        protected internal abstract DataPortalResult FetchInObject(Criteria criteria);
+
+        protected abstract DataPortalResult CreateInObject(object obj, Guid environmentId);
+
+        protected abstract DataPortalResult UpdateInObject(object obj, Guid environmentId);
+
+        protected abstract void DeleteInObject(Criteria criteria);
+
+        [OnDeserialized]
+        private void AdoptChildLists(StreamingContext context)
+        {
+            ObjectCloner.AdoptChildLists(this);
+        }
+    }
+}

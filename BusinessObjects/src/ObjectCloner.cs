@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json.Serialization;
+
+namespace BraviDor.Data.BusinessObjects
+{
+    /// <summary>
+    /// Deep copies business objects through a Json.NET round trip. Only properties that can be
+    /// written travel, non-public setters included; a property backed by a [NonSerialized] field
+    /// does not, and neither does a parent.
+    /// </summary>
+    internal static class ObjectCloner
+    {
+        private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
+        {
+            TypeNameHandling = TypeNameHandling.Auto,
+            ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+            ContractResolver = new CloneContractResolver(),
+            Converters = { new VersionConverter() }
+        };
+
+        public static object DeepCopy(object source, Type type)
+        {
+            return JsonConvert.DeserializeObject(JsonConvert.SerializeObject(source, type, Settings), type, Settings);
+        }
+
+        /// <summary>
+        /// Gives the child lists of a deserialized object their owner back.
+        /// </summary>
+        public static void AdoptChildLists(object owner)
+        {
+            if (owner is not IParent parent)
+            {
+                return;
+            }
+
+            foreach (var property in owner.GetType().GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+            {
+                if (typeof(IDependablesList).IsAssignableFrom(property.PropertyType) && property.GetIndexParameters().Length == 0)
+                {
+                    ((IDependablesList)property.GetValue(owner))?.SetOwner(parent);
+                }
+            }
+        }
+
+        private class CloneContractResolver : DefaultContractResolver
+        {
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var property = base.CreateProperty(member, memberSerialization);
+                if (member is PropertyInfo info)
+                {
+                    property.Writable = info.SetMethod != null;
+                    property.Ignored |= info.SetMethod == null || IsBackedByNonSerializedField(info);
+                }
+
+                return property;
+            }
+
+            private static bool IsBackedByNonSerializedField(PropertyInfo property)
+            {
+                var names = new[] { $"<{property.Name}>k__BackingField", "_" + char.ToLowerInvariant(property.Name[0]) + property.Name.Substring(1) };
+                for (var type = property.DeclaringType; type != null; type = type.BaseType)
+                {
+                    if (names.Select(n => type.GetField(n, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                        .Any(f => f != null && f.IsNotSerialized))
+                    {
+                        return true;
+                    }
+                }
+
+                return false;
+            }
+        }
+    }
+}
