@@ -164,7 +164,7 @@ namespace BraviDor.Data
                 ParentId = ParentId, 
                 FriendlyName = FriendlyName, 
                 Description = Description, 
-                Value = Value is ICloneable ? (Value = ((ICloneable) Value).Clone()) : Value,
+                Value = Value is ICloneable ? ((ICloneable) Value).Clone() : Value,
                 HasPendingChanges = HasPendingChanges,
                 VariableDisplayGroup = VariableDisplayGroup,
                 DisplayOrderNumber = DisplayOrderNumber,
