@@ -9,11 +9,21 @@ using BraviDor.Data.BusinessObjects.Validation;
 namespace BraviDor.Data.BusinessObjects
 {
     /// <summary>
+    /// What the data portal fetches through.
+    /// </summary>
+    internal interface IFetchable
+    {
+        IFetchable Fetch(Criteria criteria);
+
+        void MarkOld();
+    }
+
+    /// <summary>
     /// A business object that is stored on its own: it is fetched, created, updated and deleted
     /// through the data portal hooks its type implements.
     /// </summary>
     [Serializable]
-    public abstract class ConcreteObject<T> : IBusinessPlaceholderItem, ISimpleValidatable, ICriteriaContainer
+    public abstract class ConcreteObject<T> : IBusinessPlaceholderItem, ISimpleValidatable, ICriteriaContainer, IFetchable
         where T : ConcreteObject<T>
     {
         /// <summary>
@@ -110,7 +120,17 @@ namespace BraviDor.Data.BusinessObjects
             return Id;
         }
 
-        protected internal abstract DataPortalResult FetchInObject(Criteria criteria);
+        protected abstract DataPortalResult FetchInObject(Criteria criteria);
+
+        IFetchable IFetchable.Fetch(Criteria criteria)
+        {
+            return (IFetchable)FetchInObject(criteria).Result;
+        }
+
+        void IFetchable.MarkOld()
+        {
+            IsNew = false;
+        }
 
         protected abstract DataPortalResult CreateInObject(object obj, Guid environmentId);
 

@@ -2,6 +2,7 @@ using BraviDor.Data.BusinessObjects;
 using BraviDor.Data.BusinessObjects.Dependencies;
 using BraviDor.Data.BusinessObjects.Locking;
 using BraviDor.Data.FileLocking;
+using ILockable = BraviDor.Data.BusinessObjects.Locking.ILockable;
 using BraviDor.Data.Exceptions;
 using BraviDor.Data.Domain.Persistence;
 using System;

@@ -13,7 +13,7 @@ namespace BraviDor.Data.Domain.Models;
 /// An action inside an action set, created from a template whose fields become its variables.
 /// </summary>
 [Serializable()]
-public class AmActionItem : DependableObject<AmActionItem>, IAmAction
+public class AmActionItem : DependableObject<AmActionItem>, IAmAction, IParent
 {
 #pragma warning disable CS8618 // Serialization constructor
 
@@ -109,7 +109,7 @@ public class AmActionItem : DependableObject<AmActionItem>, IAmAction
 		// The icon file is expected as "icon.png" in the same folder as the template file. This
 		// throws if ActionItemTemplate is null.
 		var originalIcon = Path.Combine(Path.GetDirectoryName(ActionItemTemplate.TemplatePath), "icon.png");
-		if (!File.Exists(originalIcon))
+		if (!System.IO.File.Exists(originalIcon))
 			return null;
 
 		using var ms = new System.IO.FileStream(originalIcon, FileMode.Open, FileAccess.Read);
@@ -163,7 +163,7 @@ public class AmActionItem : DependableObject<AmActionItem>, IAmAction
 	protected override List<IValidator> GetCustomRules()
 	{
 		var validators = new List<IValidator>();
-		validators.Add(new Validator("Variables",  ApplicationContext.Current.GetContext<IComplexValidationContainer>().GetValidationRuleFor<AmActionItem>(RuleTypes.ValidateVariables)));
+		validators.Add(new Validator("Variables",  ApplicationContext.Current.GetContext<IComplexValidationContainer>().GetValidationRuleFor<AmActionItem>(RuleTypes.ActionItemVariable)));
 		return validators;
 	}
 #pragma warning restore CS8618 // Serialization constructor

@@ -15,7 +15,7 @@ namespace BraviDor.Data.Domain.Models;
 /// fields that each instance gets as variables.
 /// </summary>
 [Serializable]
-public class AmActionItemTemplate : ConcreteObject<AmActionItemTemplate>
+public class AmActionItemTemplate : ConcreteObject<AmActionItemTemplate>, IParent
 {
 #pragma warning disable CS8618 // Serialization constructor
 	private AmActionItemTemplate()

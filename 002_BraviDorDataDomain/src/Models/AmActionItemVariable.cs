@@ -11,7 +11,7 @@ namespace BraviDor.Data.Domain.Models;
 /// A typed variable of an action item, holding its value in VariableValue.
 /// </summary>
 [Serializable]
-public class AmActionItemVariable : DependableObject<AmActionItemVariable>, IAmVariableValue
+public class AmActionItemVariable : DependableObject<AmActionItemVariable>, IAmVariable
 {
 #pragma warning disable CS8618 // For serialization
 	/// <summary>
@@ -140,7 +140,7 @@ public class AmActionItemVariable : DependableObject<AmActionItemVariable>, IAmV
 	protected override List<IValidator> GetCustomRules()
 	{
 		var validators = new List<IValidator>();
-		validators.Add(new Validator("Value", ApplicationContext.Current.GetContext<IComplexValidationContainer>().GetValidationRuleFor<AmActionItem>(RuleTypes.ValidateVariableValue)));
+		validators.Add(new Validator("Value", ApplicationContext.Current.GetContext<IComplexValidationContainer>().GetValidationRuleFor<AmActionItem>(RuleTypes.VariableValueCheck)));
 		return validators;
 	}
 

@@ -1,5 +1,4 @@
 using BraviDor.Data.BusinessObjects;
-using BraviDor.Data.Common;
 using System;
 
 namespace BraviDor.Data.Domain.Models

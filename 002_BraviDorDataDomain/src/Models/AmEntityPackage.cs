@@ -2,7 +2,6 @@
 
 using System;
 using System.Diagnostics.CodeAnalysis;
-using BraviDor.Data.Attributes;
 using BraviDor.Data.BusinessObjects;
 using BraviDor.Data.BusinessObjects.Cloning;
 using BraviDor.Data.Domain.Models.Media;

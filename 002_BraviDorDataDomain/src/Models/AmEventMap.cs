@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using BraviDor.Data.BusinessObjects;
+using Client = BraviDor.Data.BusinessObjects.Client;
 using BraviDor.Data.BusinessObjects.Dependencies;
 using BraviDor.Data.BusinessObjects.Exceptions;
 using BraviDor.Data.BusinessObjects.Server.ServiceContracts;
@@ -52,7 +53,7 @@ public class AmEventMap : ConcreteObject<AmEventMap>
 	protected override DataPortalResult FetchInObject(Criteria criteria)
 	{
 		DataPortalResult result = new();
-		IDataManager dataManager = ApplicationContext.Current.GetContext<IDataManagerContainer>().GetById(criteria.GetEnvironmentId());
+		IEnvironmentManager dataManager = ApplicationContext.Current.GetContext<IDataManagerContainer>().GetById(criteria.GetEnvironmentId());
 		AmEventMap eventMap = dataManager.Repository.GetEventMap(new(criteria.Id));
 
 		// A missing map is turned into a not-found exception rather than a null result.

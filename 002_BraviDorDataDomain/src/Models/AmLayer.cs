@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BraviDor.Data.BusinessObjects;
+using Client = BraviDor.Data.BusinessObjects.Client;
 using BraviDor.Data.BusinessObjects.Cloning;
 using BraviDor.Data.BusinessObjects.Dependencies;
 using BraviDor.Data.BusinessObjects.Exceptions;
@@ -13,10 +14,8 @@ using BraviDor.Data.Domain.Icons;
 using BraviDor.Data.Domain.Locking;
 using BraviDor.Data.Domain.Models.Media;
 using BraviDor.Data.Domain.Persistence;
-using BraviDor.Data.Attributes;
 using BraviDor.Data.Mapping;
 using BraviDor.Data.Types;
-using BraviDor.Data.Validation.Rules;
 using Newtonsoft.Json;
 using IMetadataContainer = BraviDor.Data.Types.IMetadataContainer;
 using MappedToAttribute = BraviDor.Data.Mapping.MappedToAttribute;
@@ -80,7 +79,7 @@ public class AmLayer : ConcreteObject<AmLayer>, ILockable, ICriteriaContainer, I
 
 	protected override List<IValidator> GetCustomRules()
 	{
-		return new() { new Validator(nameof(Name), ApplicationContext.Current.GetContext<IComplexValidationContainer>().GetValidationRuleFor<AmLayer>(RuleTypes.Name)) };
+		return new() { new Validator(nameof(Name), ApplicationContext.Current.GetContext<IComplexValidationContainer>().GetValidationRuleFor<AmLayer>(RuleTypes.UniqueName)) };
 	}
 
 	/// <summary>
@@ -103,7 +102,7 @@ public class AmLayer : ConcreteObject<AmLayer>, ILockable, ICriteriaContainer, I
 	protected override DataPortalResult FetchInObject(Criteria criteria)
 	{
 		DataPortalResult result = new();
-		IDataManager dataManager = ApplicationContext.Current.GetContext<IDataManagerContainer>().GetById(criteria.GetEnvironmentId());
+		IEnvironmentManager dataManager = ApplicationContext.Current.GetContext<IDataManagerContainer>().GetById(criteria.GetEnvironmentId());
 		AmLayer layer = dataManager.Repository.GetLayer(new(criteria.Id));
 
 		if (layer == null)
@@ -123,7 +122,7 @@ public class AmLayer : ConcreteObject<AmLayer>, ILockable, ICriteriaContainer, I
 		AmLayer layer = obj as AmLayer;
 		if (layer == null) throw new InvalidArgumentException(string.Format("Received invalid {0} object in UpdateInObject() in {0}", TypeName));
 
-		IDataManager dataManager = ApplicationContext.Current.GetContext<IDataManagerContainer>().GetById(environmentId);
+		IEnvironmentManager dataManager = ApplicationContext.Current.GetContext<IDataManagerContainer>().GetById(environmentId);
 		dataManager.Repository.UpdateLayer(layer, true);
 		return new();
 	}
@@ -133,7 +132,7 @@ public class AmLayer : ConcreteObject<AmLayer>, ILockable, ICriteriaContainer, I
 		AmLayer layer = obj as AmLayer;
 		if (layer == null) throw new InvalidArgumentException(string.Format("Received invalid {0} object in CreateInObject() in {0}", TypeName));
 
-		IDataManager dataManager = ApplicationContext.Current.GetContext<IDataManagerContainer>().GetById(environmentId);
+		IEnvironmentManager dataManager = ApplicationContext.Current.GetContext<IDataManagerContainer>().GetById(environmentId);
 		dataManager.Repository.AddLayer(layer);
 		return new();
 	}

@@ -1,7 +1,6 @@
 #region
 
 using System;
-using BraviDor.Data.Attributes;
 using BraviDor.Data.BusinessObjects;
 
 #endregion

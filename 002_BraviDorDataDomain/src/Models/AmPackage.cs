@@ -17,7 +17,6 @@ using BraviDor.Data.Domain.Exceptions;
 using BraviDor.Data.Domain.Icons;
 using BraviDor.Data.Domain.Locking;
 using BraviDor.Data.Domain.Models.Media;
-using BraviDor.Data.Domain.Models.Values;
 using BraviDor.Data.Domain.Models.Variables;
 using BraviDor.Data.Domain.Persistence;
 using BraviDor.Data.Mapping;
@@ -152,7 +151,7 @@ namespace BraviDor.Data.Domain.Models
                     new InvalidSymbolsRule(InvalidSymbolsInName)),
                 new Validator(nameof(Name),
                     ApplicationContext.Current.GetContext<IComplexValidationContainer>()
-                        .GetValidationRuleFor<AmPackage>())
+                        .GetValidationRuleFor<AmPackage>(RuleTypes.UniqueName))
             };
         }
 

@@ -7,7 +7,6 @@ using BraviDor.Data.BusinessObjects.Exceptions;
 using BraviDor.Data.BusinessObjects.Server.ServiceContracts;
 using BraviDor.Data.Domain.Icons;
 using BraviDor.Data.Domain.Persistence;
-using BraviDor.Data.Domain.Settings;
 using BraviDor.Data.Types;
 
 

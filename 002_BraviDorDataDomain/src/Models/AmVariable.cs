@@ -6,7 +6,6 @@ using BraviDor.Data.BusinessObjects.Validation.Rules;
 using BraviDor.Data.Domain.Validation.Attributes;
 using BraviDor.Data.Domain.Validation.Rules;
 using BraviDor.Data.Mapping;
-using BraviDor.Data.Mapping.ValueConversion;
 using BraviDor.Data.Utilities;
 using Newtonsoft.Json;
 using System;

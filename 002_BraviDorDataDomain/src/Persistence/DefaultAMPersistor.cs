@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
-using AM.Data.Domain.Application;
 using BraviDor.Data.Auditing;
 using BraviDor.Data.BusinessObjects.Cache;
 using BraviDor.Data.Dashboard;

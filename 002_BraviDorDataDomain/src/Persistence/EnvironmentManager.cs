@@ -1,5 +1,4 @@
 using AM.Data.WellKnown;
-using BraviDor.Data.Entities;
 using BraviDor.Data.Domain.Persistence.Exceptions;
 using BraviDor.Data.Types;
 

@@ -11,10 +11,8 @@ using BraviDor.Data.Import;
 using BraviDor.Data.Licensing;
 using BraviDor.Data.Maintenance;
 using BraviDor.Data.Threading;
-using BraviDor.Data.Tracing;
 using BraviDor.Data.Types;
 using BraviDor.Data.Types.Import;
-using BraviDor.Data.Types.XmlSerialization;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -22,7 +20,6 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using BraviDor.Data.Configuration;
 using BraviDor.Data.Domain.Actions.Import;
-using BraviDor.Data.Domain.Export;
 using File = BraviDor.Data.Types.File;
 
 namespace BraviDor.Data.Domain.Persistence;

@@ -147,7 +147,7 @@ namespace BraviDor.Data.Domain.Powershell
                                 psCredential)
                             {
                                 AuthenticationMechanism = System.Management.Automation.Runspaces
-                                    .AuthenticationMechanism.CredSsp,
+                                    .AuthenticationMechanism.Credssp,
                                 ProxyAuthentication =
                                     System.Management.Automation.Runspaces.AuthenticationMechanism.Negotiate
                             };

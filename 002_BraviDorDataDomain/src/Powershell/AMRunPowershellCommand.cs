@@ -57,7 +57,7 @@ namespace BraviDor.Data.Domain.Powershell
                             "/wsman", @"http://schemas.microsoft.com/powershell/Microsoft.PowerShell",
                             psCredential)
                         {
-                            AuthenticationMechanism = AuthenticationMechanism.CredSsp,
+                            AuthenticationMechanism = AuthenticationMechanism.Credssp,
                             ProxyAuthentication = AuthenticationMechanism.Negotiate
                         };
 

@@ -22,7 +22,7 @@ namespace BraviDor.Data.Domain.Utilities
         {
             var returnValue = new AmImportInfo();
 
-            if (!File.Exists(path))
+            if (!System.IO.File.Exists(path))
             {
                 throw new Exception("Archive file could not be found.");
             }

@@ -1,5 +1,6 @@
 using System;
 using BraviDor.Data.BusinessObjects.Actions;
+using BraviDor.Data.BusinessObjects.Exceptions;
 
 namespace BraviDor.Data.BusinessObjects.Client
 {
@@ -12,16 +13,16 @@ namespace BraviDor.Data.BusinessObjects.Client
         /// Builds a T through its own (private) constructor and lets it fetch the object the
         /// criteria name; the fetched object is marked as not new.
         /// </summary>
-        public static T Fetch<T>(Criteria criteria) where T : ConcreteObject<T>
+        public static T Fetch<T>(Criteria criteria)
         {
-            var fetcher = (T)Activator.CreateInstance(typeof(T), true);
-            var result = (T)fetcher.FetchInObject(criteria).Result;
-            if (result != null)
+            if (Activator.CreateInstance(typeof(T), true) is not IFetchable fetcher)
             {
-                result.IsNew = false;
+                throw new DataPortalException($"{typeof(T).Name} cannot be fetched.");
             }
 
-            return result;
+            var result = fetcher.Fetch(criteria);
+            result?.MarkOld();
+            return (T)result;
         }
 
         public static TResponse SendRequest<TRequest, TResponse>(TRequest request)

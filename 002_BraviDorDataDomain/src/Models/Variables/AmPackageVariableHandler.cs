@@ -36,7 +36,7 @@ namespace BraviDor.Data.Domain.Models.Variables
             var overriddenVariable = Container.OverriddenVariables.FirstOrDefault(v => v.Id == variableId && v.OriginId == originId);
 
             // An override with the same id and origin takes precedence over the global variable.
-            return (overriddenVariable ?? result);
+            return ((IAmVariable)overriddenVariable ?? result);
         }
 
         public List<IAmVariable> GetPackageVariables()

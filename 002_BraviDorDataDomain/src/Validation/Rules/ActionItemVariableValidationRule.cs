@@ -1,5 +1,4 @@
 using System;
-using BraviDor.Data.BusinessObjects.Collections;
 using BraviDor.Data.BusinessObjects.Validation;
 using BraviDor.Data.BusinessObjects.Validation.Rules;
 using BraviDor.Data.Domain.Models;

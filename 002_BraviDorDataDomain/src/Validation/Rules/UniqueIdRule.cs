@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BraviDor.Data.BusinessObjects.Collections;
 using BraviDor.Data.BusinessObjects.Dependencies;
 using BraviDor.Data.BusinessObjects.Validation;
 using BraviDor.Data.Domain.Models.Environment;

@@ -8,7 +8,7 @@ namespace BraviDor.Data.BusinessObjects.Validation.Attributes
     /// <summary>
     /// Puts a validation rule on a property; IsValid runs it.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Property, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = true)]
     public abstract class ValidationAttribute : Attribute
     {
         public ValidationRule Rule { get; protected set; }
