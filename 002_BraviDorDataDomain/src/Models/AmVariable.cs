@@ -237,9 +237,8 @@ namespace BraviDor.Data.Domain.Models
             clone.Name = Name;
             clone.FriendlyName = FriendlyName;
             clone.Description = Description;
-            // A cloneable value is cloned, and the copy is also assigned back to this variable's
-            // Value, so the source and the clone each hold a distinct copy.
-            clone.Value = Value is ICloneable cloneable ? (Value = cloneable.Clone()) : Value;
+            // A cloneable value is cloned, so the source and the clone each hold their own copy.
+            clone.Value = Value is ICloneable cloneable ? cloneable.Clone() : Value;
             clone.HasPendingChanges = HasPendingChanges;
             clone.VariableDisplayGroup = VariableDisplayGroup;
             clone.DisplayOrderNumber = DisplayOrderNumber;

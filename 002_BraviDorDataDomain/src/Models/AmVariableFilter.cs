@@ -68,9 +68,8 @@ namespace BraviDor.Data.Domain.Models
             result.Name = Name;
             result.Priority = Priority;
             result.FilterExpression = FilterExpression;
-            // As in AmVariable.Clone, the cloned value is also written back to this filter's
-            // Value.
-            result.Value = Value is ICloneable cloneableValue ? (Value = cloneableValue.Clone()) : Value;
+            // As in AmVariable.Clone, a cloneable value is cloned for the copy.
+            result.Value = Value is ICloneable cloneableValue ? cloneableValue.Clone() : Value;
 
             return result;
         }
