@@ -456,8 +456,8 @@ namespace BraviDor.Data.Domain.Models
 			clonedCollection.ObsoleteOverriddenVariables = ObsoleteOverriddenVariables.Clone(clonedCollection);
 			clonedCollection.CollectionLayers = CollectionLayers.Clone();
 			clonedCollection.CollectionPackages = CollectionPackages.Clone();
-			// The handler instance is shared with this collection, not copied.
-			clonedCollection.VariableHandler = VariableHandler;
+			// The clone gets its own handler, so it reads the clone's overrides.
+			clonedCollection.VariableHandler = new AmCollectionVariableHandler(clonedCollection);
 			clonedCollection.Icon = Icon.GetClone();
 
 			return clonedCollection;
