@@ -10,7 +10,8 @@ namespace BraviDor.Data.BusinessObjects
     /// <summary>
     /// Deep copies business objects through a Json.NET round trip. Only properties that can be
     /// written travel, non-public setters included; a property backed by a [NonSerialized] field
-    /// does not, and neither does a parent.
+    /// does not, and neither does a parent, nor a lock (the copy keeps the one its constructor
+    /// bound to it).
     /// </summary>
     internal static class ObjectCloner
     {
@@ -55,7 +56,7 @@ namespace BraviDor.Data.BusinessObjects
                 if (member is PropertyInfo info)
                 {
                     property.Writable = info.SetMethod != null;
-                    property.Ignored |= info.SetMethod == null || IsBackedByNonSerializedField(info);
+                    property.Ignored |= info.SetMethod == null || IsBackedByNonSerializedField(info) || typeof(Locking.ILock).IsAssignableFrom(info.PropertyType);
                 }
 
                 return property;
