@@ -3,6 +3,7 @@
 // that always refuses. Members the domain does not call stay with DefaultAMPersistor.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -10,6 +11,7 @@ using System.Threading.Tasks;
 using BraviDor.Data.BusinessObjects.Cache;
 using BraviDor.Data.Domain.Actions.Import;
 using BraviDor.Data.Domain.Actions.Licensing;
+using BraviDor.Data.Domain.Icons;
 using BraviDor.Data.Domain.Models;
 using BraviDor.Data.Domain.Models.Media;
 using BraviDor.Data.Domain.Persistence;
@@ -44,13 +46,15 @@ namespace BraviDor.Persistence.Memory
         #region Put in by the caller
 
         /// <summary>
-        /// Event maps come with the installation; this puts one in.
+        /// Event maps come with the installation, each with its icon; this puts one in, with a
+        /// blank icon.
         /// </summary>
         public AmEventMap AddEventMap(Guid id, string name)
         {
             var eventMap = AmEventMap.NewEventMap();
             eventMap.Id = id;
             eventMap.Name = name;
+            eventMap.Icon = AmIcon.FromImage(new Bitmap(16, 16));
             _eventMaps.Put(eventMap);
             return eventMap;
         }
