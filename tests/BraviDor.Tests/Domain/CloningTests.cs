@@ -1,0 +1,155 @@
+using System;
+using System.Linq;
+using BraviDor.Data.BusinessObjects.Cloning;
+using BraviDor.Data.Domain.Models;
+using BraviDor.Data.Domain.Models.Environment;
+using BraviDor.Data.Exceptions;
+using BraviDor.Data.Types;
+using Xunit;
+
+namespace BraviDor.Tests.Domain
+{
+    /// <summary>Job 13: cloning packages, collections, layers, environments, variables and action sets.</summary>
+    public class CloningTests : DomainTest
+    {
+        [Fact]
+        public void PackageClone_IsANewIndependentCopy()
+        {
+            var package = AmPackage.NewPackage(EnvironmentId);
+            package.Name = "Office";
+            var set = AmActionSet.NewActionSet();
+            package.ActionSets.Add(set);
+            var item = AmActionItem.NewActionItem();
+            set.ActionItems.Add(item);
+            package.PrivateVariables.Add(Variable("Edition", "Pro"));
+            package.GlobalVariables.Add(Variable("Language", "en"));
+            package.OverriddenVariables.Add(AmOverriddenVariable.OverrideVariable(package.GlobalVariables[0]));
+            package.Save();
+
+            var clone = package.Clone();
+
+            Assert.NotEqual(package.Id, clone.Id);
+            Assert.True(clone.IsNew);
+            Assert.Equal("Office - copy", clone.Name);
+            Assert.Equal(package.Id, ((IClonableObject)clone).CloneDetails.OriginalObject.Id);
+            Assert.True(((IClonableObject)clone).CloneDetails.IsClone);
+
+            var clonedSet = Assert.Single(clone.ActionSets);
+            Assert.NotSame(set, clonedSet);
+            Assert.Same(clone, clonedSet.Parent);
+            Assert.Same(clonedSet, Assert.Single(clonedSet.ActionItems).Parent);
+            Assert.Same(clone, clone.PrivateVariables.Single().Parent);
+            Assert.Equal(clone.Id, clone.GlobalVariables.Single().OriginId);
+            Assert.Same(clone, clone.OverriddenVariables.Single().Parent);
+
+            clone.PrivateVariables[0].Value = "Home";
+            clone.GlobalVariables[0].Value = "nl";
+            clone.OverriddenVariables[0].Value = "de";
+            Assert.Equal(("Pro", "en", "en"), ((string)package.PrivateVariables[0].Value, (string)package.GlobalVariables[0].Value, (string)package.OverriddenVariables[0].Value));
+
+            clone.Save();
+            Assert.Equal(2, Repository.GetAllPackages().Count);
+        }
+
+        [Fact]
+        public void CollectionAndLayerClones_AreNewCopiesWithTheirOwnOverridesAndLocks()
+        {
+            var layer = AmLayer.NewLayer(EnvironmentId);
+            layer.Name = "Base";
+            layer.Save();
+            var collection = AmCollection.NewCollection(EnvironmentId);
+            collection.Name = "Office";
+            collection.CollectionLayers.Add(new AmCollectionLayer(layer, 1));
+            var global = Variable("Language", "en");
+            collection.OverriddenVariables.Add(AmOverriddenVariable.OverrideVariable(global));
+            collection.OverriddenVariables[0].Scope = Scope.Package;
+            collection.Save();
+
+            var clone = collection.Clone();
+            Assert.NotEqual(collection.Id, clone.Id);
+            Assert.True(clone.IsNew);
+            Assert.Equal("Office - copy", clone.Name);
+            Assert.Equal(collection.Id, ((IClonableObject)clone).CloneDetails.OriginalObject.Id);
+            Assert.Equal(layer.Id, Assert.Single(clone.CollectionLayers).Layer.Id);
+            clone.OverriddenVariables[0].Value = "nl";
+            Assert.Equal("en", collection.OverriddenVariables[0].Value);
+            Assert.Equal("nl", Assert.Single(clone.VariableHandler.GetPackageVariables()).Value);
+            clone.Save();
+            clone.Lock.RequestLock();
+            Assert.Throws<FileLockedException>(() => Repository.TryLockConditions(clone.Id));
+            Repository.TryLockConditions(collection.Id);
+
+            var layerClone = layer.Clone();
+            Assert.NotEqual(layer.Id, layerClone.Id);
+            Assert.True(layerClone.IsNew);
+            Assert.Equal("Base - copy", layerClone.Name);
+            Assert.Equal(layer.Id, ((IClonableObject)layerClone).CloneDetails.OriginalObject.Id);
+            layerClone.Save();
+            layerClone.Lock.RequestLock();
+            Assert.Throws<FileLockedException>(() => Repository.TryLockConditions(layerClone.Id));
+        }
+
+        [Fact]
+        public void EnvironmentClone_EmptiesThePrefix_AndATemplateCopyIsAFreshClone()
+        {
+            var template = AmEnvironment.NewAmEnvironment();
+            template.Id = new Guid("00000000-0000-0000-0000-000000000004");
+            template.Name = "Production";
+            template.Prefix = "PRD";
+            template.Description = "Live";
+            template.Type = EnvironmentType.Production;
+            template.OrderNumber = 4;
+
+            var clone = template.Clone();
+            Assert.Equal(("Production - copy", "", "Live", EnvironmentType.Production), (clone.Name, clone.Prefix, clone.Description, clone.Type));
+            Assert.NotEqual(template.Id, clone.Id);
+            Assert.True(clone.IsNew);
+            Assert.False(clone.IsValid());
+
+            var copy = AmEnvironment.NewAmEnvironment(template);
+            Assert.Equal(("Production", "PRD", "Live", EnvironmentType.Production, 4), (copy.Name, copy.Prefix, copy.Description, copy.Type, copy.OrderNumber));
+            Assert.NotEqual(template.Id, copy.Id);
+            Assert.True(((IClonableObject)copy).CloneDetails.IsClone);
+            Assert.Equal(template.Id, ((IClonableObject)copy).CloneDetails.OriginalObject.Id);
+        }
+
+        [Fact]
+        public void VariableAndActionSetClones_AreReparented()
+        {
+            var package = AmPackage.NewPackage(EnvironmentId);
+            var variable = Variable("Edition", new EditableList<string> { "Pro" });
+            variable.VariableFilters.Add(new AmVariableFilter(variable, "Computer = 'A'", new EditableList<string> { "Home" }, 1));
+            package.PrivateVariables.Add(variable);
+
+            var clone = variable.Clone();
+            Assert.NotEqual(variable.Id, clone.Id);
+            Assert.Same(clone, Assert.Single(clone.VariableFilters).Parent);
+            Assert.NotSame(variable.Value, clone.Value);
+            Assert.NotSame(variable.VariableFilters[0].Value, clone.VariableFilters[0].Value);
+
+            var parent = AmActionSet.NewActionSet();
+            package.ActionSets.Add(parent);
+            var child = AmActionSet.NewActionSet();
+            parent.ActionSets.Add(child);
+            child.ActionItems.Add(AmActionItem.NewActionItem());
+
+            var setClone = parent.Clone(true);
+            Assert.NotEqual(parent.Id, setClone.Id);
+            Assert.Same(package, setClone.Parent);
+            var childClone = Assert.Single(setClone.ActionSets);
+            Assert.Same(setClone, childClone.Parent);
+            Assert.Equal(childClone.Id, Assert.Single(childClone.ActionItems).ActionSetId);
+            Assert.Equal(child.Id, childClone.Id);
+        }
+
+        private AmVariable Variable(string name, object value)
+        {
+            var variable = AmVariable.NewAmVariable(EnvironmentId);
+            variable.Name = name;
+            variable.FriendlyName = name;
+            variable.Type = value.GetType();
+            variable.Value = value;
+            return variable;
+        }
+    }
+}
