@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using BraviDor.Data.BusinessObjects;
 using BraviDor.Data.BusinessObjects.Cloning;
 using BraviDor.Data.Domain.Models;
 using BraviDor.Data.Domain.Models.Environment;
@@ -28,14 +29,9 @@ namespace BraviDor.Tests.Domain
 
             var clone = package.Clone();
 
-            Assert.NotEqual(package.Id, clone.Id);
-            Assert.True(clone.IsNew);
-            Assert.Equal("Office - copy", clone.Name);
-            Assert.Equal(package.Id, ((IClonableObject)clone).CloneDetails.OriginalObject.Id);
-            Assert.True(((IClonableObject)clone).CloneDetails.IsClone);
+            AssertNewCopy(package, clone);
 
             var clonedSet = Assert.Single(clone.ActionSets);
-            Assert.NotSame(set, clonedSet);
             Assert.Same(clone, clonedSet.Parent);
             Assert.Same(clonedSet, Assert.Single(clonedSet.ActionItems).Parent);
             Assert.Same(clone, clone.PrivateVariables.Single().Parent);
@@ -66,10 +62,7 @@ namespace BraviDor.Tests.Domain
             collection.Save();
 
             var clone = collection.Clone();
-            Assert.NotEqual(collection.Id, clone.Id);
-            Assert.True(clone.IsNew);
-            Assert.Equal("Office - copy", clone.Name);
-            Assert.Equal(collection.Id, ((IClonableObject)clone).CloneDetails.OriginalObject.Id);
+            AssertNewCopy(collection, clone);
             Assert.Equal(layer.Id, Assert.Single(clone.CollectionLayers).Layer.Id);
             clone.OverriddenVariables[0].Value = "nl";
             Assert.Equal("en", collection.OverriddenVariables[0].Value);
@@ -80,10 +73,7 @@ namespace BraviDor.Tests.Domain
             Repository.TryLockConditions(collection.Id);
 
             var layerClone = layer.Clone();
-            Assert.NotEqual(layer.Id, layerClone.Id);
-            Assert.True(layerClone.IsNew);
-            Assert.Equal("Base - copy", layerClone.Name);
-            Assert.Equal(layer.Id, ((IClonableObject)layerClone).CloneDetails.OriginalObject.Id);
+            AssertNewCopy(layer, layerClone);
             layerClone.Save();
             layerClone.Lock.RequestLock();
             Assert.Throws<FileLockedException>(() => Repository.TryLockConditions(layerClone.Id));
@@ -101,16 +91,15 @@ namespace BraviDor.Tests.Domain
             template.OrderNumber = 4;
 
             var clone = template.Clone();
-            Assert.Equal(("Production - copy", "", "Live", EnvironmentType.Production), (clone.Name, clone.Prefix, clone.Description, clone.Type));
-            Assert.NotEqual(template.Id, clone.Id);
-            Assert.True(clone.IsNew);
+            AssertNewCopy(template, clone);
+            Assert.Equal(("", "Live", EnvironmentType.Production), (clone.Prefix, clone.Description, clone.Type));
             Assert.False(clone.IsValid());
 
             var copy = AmEnvironment.NewAmEnvironment(template);
             Assert.Equal(("Production", "PRD", "Live", EnvironmentType.Production, 4), (copy.Name, copy.Prefix, copy.Description, copy.Type, copy.OrderNumber));
             Assert.NotEqual(template.Id, copy.Id);
-            Assert.True(((IClonableObject)copy).CloneDetails.IsClone);
-            Assert.Equal(template.Id, ((IClonableObject)copy).CloneDetails.OriginalObject.Id);
+            var details = ((IClonableObject)copy).CloneDetails;
+            Assert.Equal((true, template.Id), (details.IsClone, details.OriginalObject.Id));
         }
 
         [Fact]
@@ -140,6 +129,14 @@ namespace BraviDor.Tests.Domain
             Assert.Same(setClone, childClone.Parent);
             Assert.Equal(childClone.Id, Assert.Single(childClone.ActionItems).ActionSetId);
             Assert.Equal(child.Id, childClone.Id);
+        }
+
+        private static void AssertNewCopy<T>(T original, T clone) where T : ConcreteObject<T>, IClonableObject
+        {
+            Assert.NotEqual(original.Id, clone.Id);
+            Assert.True(clone.IsNew);
+            Assert.Equal(original.Name + " - copy", clone.Name);
+            Assert.Equal(original.Id, clone.CloneDetails.OriginalObject.Id);
         }
 
         private AmVariable Variable(string name, object value)

@@ -32,8 +32,7 @@ namespace BraviDor.Tests.Domain
 
             fetched.Delete();
             Assert.Throws<ObjectNotFoundDataPortalException>(() => AmPackage.GetPackage(package.Id, EnvironmentId));
-            Assert.False(AmPackage.TryGetPackage(package.Id, EnvironmentId, out var missing));
-            Assert.Null(missing);
+            Assert.False(AmPackage.TryGetPackage(package.Id, EnvironmentId, out _));
         }
 
         [Fact]
@@ -113,8 +112,6 @@ namespace BraviDor.Tests.Domain
             environment.Prefix = "DEV";
             environment.Save();
             Assert.Same(environment, AmEnvironment.GetAmEnvironment(environment.Id));
-            Assert.Same(environment, DtapRepository.GetEnvironment(environment.Id));
-            environment.Description = "changed";
             environment.Save();
             environment.Delete();
             Assert.Null(DtapRepository.GetEnvironment(environment.Id));

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using BraviDor.Data.BusinessObjects.Exceptions;
 using BraviDor.Data.BusinessObjects.Validation;
+using BraviDor.Data.BusinessObjects.Validation.Rules;
 using BraviDor.Data.Domain.Models;
 using BraviDor.Data.Domain.Models.Environment;
 using BraviDor.Data.Domain.Models.Media;
@@ -106,18 +107,19 @@ namespace BraviDor.Tests.Domain
         public void CredentialsAndComputerNameRules()
         {
             var environment = Environment("DEV");
-            environment.ServiceAccount = new Credentials { UserName = "corp\\svc", Password = "" };
-            Assert.Equal(new[] { "Credentials cannot be empty" }, new CredentialsNotEmptyRule().Validate(environment, "ServiceAccount").ErrorMessages);
-            Assert.Empty(new CredentialsNameValidRule().Validate(environment, "ServiceAccount").ErrorMessages);
+            string[] Check(ValidationRule rule, string property) => rule.Validate(environment, property).ErrorMessages.ToArray();
 
+            environment.ServiceAccount = new Credentials { UserName = "corp\\svc", Password = "" };
+            Assert.Equal(new[] { "Credentials cannot be empty" }, Check(new CredentialsNotEmptyRule(), "ServiceAccount"));
+            Assert.Empty(Check(new CredentialsNameValidRule(), "ServiceAccount"));
             environment.ServiceAccount = new Credentials { UserName = "svc", Password = "secret" };
-            Assert.Empty(new CredentialsNotEmptyRule().Validate(environment, "ServiceAccount").ErrorMessages);
-            Assert.Equal(new[] { "Credentials name is invalid" }, new CredentialsNameValidRule().Validate(environment, "ServiceAccount").ErrorMessages);
+            Assert.Empty(Check(new CredentialsNotEmptyRule(), "ServiceAccount"));
+            Assert.Equal(new[] { "Credentials name is invalid" }, Check(new CredentialsNameValidRule(), "ServiceAccount"));
 
             environment.Name = "server01.corp.local";
-            Assert.Empty(new ComputerNameMaxLengthRule(8).Validate(environment, "Name").ErrorMessages);
+            Assert.Empty(Check(new ComputerNameMaxLengthRule(8), "Name"));
             environment.Name = "server001.corp";
-            Assert.Single(new ComputerNameMaxLengthRule(8).Validate(environment, "Name").ErrorMessages);
+            Assert.Single(Check(new ComputerNameMaxLengthRule(8), "Name"));
         }
 
         [Fact]
