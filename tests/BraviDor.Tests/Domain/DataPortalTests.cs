@@ -94,12 +94,19 @@ namespace BraviDor.Tests.Domain
             Assert.Equal("RDS session host", eventMap.Name);
             Assert.Throws<NotSupportedException>(() => eventMap.Save());
             Assert.Throws<NotSupportedException>(() => eventMap.Delete());
+            Assert.Throws<NotSupportedException>(() => AmEventMap.NewEventMap().Save());
             Assert.Throws<ObjectNotFoundDataPortalException>(() => AmEventMap.GetEventMap(Guid.NewGuid(), EnvironmentId));
 
             var template = AmActionItemTemplate.NewActionItemTemplate();
+            template.TemplatePath = "copy.xml";
+            template.ScriptPath = "copy.ps1";
+            template.InvocationFunctionName = "Copy";
+            template.UsablePlugins.Add(Guid.NewGuid());
+            Assert.Throws<NotSupportedException>(() => template.Save());
             Repository.AddActionItemTemplate(template);
             var fetched = AmActionItemTemplate.GetActionItemTemplate(template.Id, EnvironmentId);
             Assert.Same(template, fetched);
+            Assert.Throws<NotSupportedException>(() => fetched.Save());
             Assert.Throws<NotSupportedException>(() => fetched.Delete());
             Assert.Throws<ObjectNotFoundDataPortalException>(() => AmActionItemTemplate.GetActionItemTemplate(Guid.NewGuid(), EnvironmentId));
         }
