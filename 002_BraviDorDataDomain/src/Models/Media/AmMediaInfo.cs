@@ -164,8 +164,7 @@ namespace BraviDor.Data.Domain.Models.Media
             // checked build.
             unchecked
             {
-                var hashCode = Id.GetHashCode();
-                hashCode = (hashCode * 397) ^ (Vendor != null ? Vendor.GetHashCode() : 0);
+                var hashCode = Vendor != null ? Vendor.GetHashCode() : 0;
                 hashCode = (hashCode * 397) ^ (SoftwareName != null ? SoftwareName.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (Language != null ? Language.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (Version != null ? Version.GetHashCode() : 0);
