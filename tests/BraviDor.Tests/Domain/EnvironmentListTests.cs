@@ -54,7 +54,7 @@ namespace BraviDor.Tests.Domain
 
             Assert.False(list.CanUpdateEnvironment(NewEnvironment(EnvironmentType.Source)));
             Assert.True(list.CanUpdateEnvironment(NewEnvironment(EnvironmentType.Testing)));
-            Assert.Throws<InvalidOperationException>(() => list.CanUpdateEnvironment(source, true));
+            Assert.Throws<InvalidOperationException>(() => list.CanUpdateEnvironment(NewEnvironment(EnvironmentType.Destination), true));
             Assert.Equal(3, list.Count);
         }
 

@@ -1,6 +1,8 @@
+using System;
 using System.Linq;
 using BraviDor.Data.Domain.Menu;
 using BraviDor.Data.Domain.Models;
+using BraviDor.Data.Domain.Models.Media;
 using Xunit;
 
 namespace BraviDor.Tests.Domain
@@ -47,6 +49,12 @@ namespace BraviDor.Tests.Domain
             var layer = AmLayer.NewLayer(EnvironmentId);
             layer.Name = "Base";
             layer.Save();
+            var userLayer = AmUserTargetedLayer.NewUserTargetedLayer(EnvironmentId);
+            userLayer.Name = "Personal";
+            userLayer.Save();
+            var media = AmMediaInfo.NewAmMediaInfo(EnvironmentId);
+            media.Id = Guid.NewGuid();
+            media.Save();
 
             var menu = new MenuItemFactory().GetMenuItems();
 
@@ -61,6 +69,7 @@ namespace BraviDor.Tests.Domain
             Assert.Equal("Child", Assert.Single(collection.SubItems).Name);
             Assert.Equal(MenuItemType.Collection, collection.ContentType.MenuItemType);
             Assert.Equal("Base", Assert.Single(menu.Items[2].SubItems).Name);
+            Assert.Equal("Personal", Assert.Single(menu.Items[5].SubItems).Name);
 
             var packages = menu.Items[3].SubItems;
             Assert.Equal(new[] { "Apps", "Tools", "Lost and Found" }, packages.Select(i => i.Name));

@@ -38,6 +38,7 @@ namespace BraviDor.Tests.Domain
         private AmMediaInfo SaveMedia()
         {
             var media = AmMediaInfo.NewAmMediaInfo(EnvironmentId);
+            media.Id = Guid.NewGuid();
             media.Vendor = "Contoso";
             media.SoftwareName = "Editor";
             media.Save();
