@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.Serialization;
 using BraviDor.Data.BusinessObjects.Exceptions;
 using BraviDor.Data.BusinessObjects.Server.ServiceContracts;
 using BraviDor.Data.BusinessObjects.Validation;
@@ -23,7 +21,7 @@ namespace BraviDor.Data.BusinessObjects
     /// through the data portal hooks its type implements.
     /// </summary>
     [Serializable]
-    public abstract class ConcreteObject<T> : IBusinessPlaceholderItem, ISimpleValidatable, ICriteriaContainer, IFetchable
+    public abstract class ConcreteObject<T> : BusinessBase, IBusinessPlaceholderItem, ICriteriaContainer, IFetchable
         where T : ConcreteObject<T>
     {
         /// <summary>
@@ -34,13 +32,9 @@ namespace BraviDor.Data.BusinessObjects
 
         protected string TypeName => typeof(T).Name;
 
-        public Guid Id { get; set; }
-
         public virtual string Name { get; set; }
 
         public virtual IAmIcon Icon { get; set; }
-
-        public virtual IIdObject EnvironmentInfo { get; set; } = new IdObject(Guid.Empty);
 
         /// <summary>
         /// Validates, then creates the object when it is new and updates it otherwise.
@@ -84,21 +78,6 @@ namespace BraviDor.Data.BusinessObjects
             return new Criteria(typeof(T), Id, EnvironmentInfo.Id);
         }
 
-        public bool IsValid()
-        {
-            return !GetBrokenRules().Any();
-        }
-
-        public ValidationRules GetBrokenRules()
-        {
-            return ValidationRules.Of(this, GetCustomRules());
-        }
-
-        protected virtual List<IValidator> GetCustomRules()
-        {
-            return new List<IValidator>();
-        }
-
         /// <summary>
         /// An independent deep copy, with the same id.
         /// </summary>
@@ -137,11 +116,5 @@ namespace BraviDor.Data.BusinessObjects
         protected abstract DataPortalResult UpdateInObject(object obj, Guid environmentId);
 
         protected abstract void DeleteInObject(Criteria criteria);
-
-        [OnDeserialized]
-        private void AdoptChildLists(StreamingContext context)
-        {
-            ObjectCloner.AdoptChildLists(this);
-        }
     }
 }
