@@ -250,7 +250,7 @@ namespace BraviDor.Persistence.Memory
 
         public new IList<IDomainItem> GetDomainItemsOfType<T>()
         {
-            return GetAllDomainItems().Where(item => item.Criteria.GetContainedType() == typeof(T)).ToList();
+            return DomainItemFilter.OfType<T>(GetAllDomainItems());
         }
     }
 }

@@ -39,4 +39,15 @@ namespace BraviDor.Persistence.Memory
             return _items.Values.Select(item => (IDomainItem)DomainItem.From(item));
         }
     }
+
+    internal static class DomainItemFilter
+    {
+        /// <summary>
+        /// The domain items whose criteria contain T.
+        /// </summary>
+        public static IList<IDomainItem> OfType<T>(IEnumerable<IDomainItem> items)
+        {
+            return items.Where(item => item.Criteria.GetContainedType() == typeof(T)).ToList();
+        }
+    }
 }
