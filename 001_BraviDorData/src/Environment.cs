@@ -526,10 +526,10 @@ namespace BraviDor.Data
 
             var fileName = System.IO.Path.GetFileNameWithoutExtension(file.Name);
             var fileExt = System.IO.Path.GetExtension(file.Name);
-            var result = System.IO.Path.Combine(Path, file.PackageGuid == Guid.Empty ? System.IO.Path.Combine("config\\files", fileName + "." + file.Id.ToString() + fileExt) : System.IO.Path.Combine(@"config\packages\" + file.PackageGuid.ToString() + @"\Files", fileName + "." + file.Id.ToString() + fileExt));
+            var result = System.IO.Path.Combine(Path, file.PackageGuid == Guid.Empty ? System.IO.Path.Combine("config", "files", fileName + "." + file.Id.ToString() + fileExt) : System.IO.Path.Combine("config", "packages", file.PackageGuid.ToString(), "Files", fileName + "." + file.Id.ToString() + fileExt));
             if (System.IO.File.Exists(result)) return result;
 
-            result = System.IO.Path.Combine(Path, System.IO.Path.Combine("config\\files", file.Name + "." + file.Id.ToString()));
+            result = System.IO.Path.Combine(Path, System.IO.Path.Combine("config", "files", file.Name + "." + file.Id.ToString()));
             if (!System.IO.File.Exists(result)) return string.Empty;
 
             return result;
@@ -573,9 +573,9 @@ namespace BraviDor.Data
         {
             if (folder == null || folder.Id == Guid.Empty || string.IsNullOrEmpty(folder.Name)) return string.Empty;
 
-            var result = System.IO.Path.Combine(Path, folder.PackageGuid == Guid.Empty ? System.IO.Path.Combine("config\\files", folder.Name + "." + folder.Id.ToString() + ".zip") : System.IO.Path.Combine(@"config\packages\" + folder.PackageGuid.ToString() + @"\Files", folder.Name + "." + folder.Id.ToString() + ".zip"));
+            var result = System.IO.Path.Combine(Path, folder.PackageGuid == Guid.Empty ? System.IO.Path.Combine("config", "files", folder.Name + "." + folder.Id.ToString() + ".zip") : System.IO.Path.Combine("config", "packages", folder.PackageGuid.ToString(), "Files", folder.Name + "." + folder.Id.ToString() + ".zip"));
 
-            if (!System.IO.File.Exists(result)) return System.IO.Path.Combine(Path, System.IO.Path.Combine("config\\files", folder.Name + "." + folder.Id.ToString() + ".zip"));
+            if (!System.IO.File.Exists(result)) return System.IO.Path.Combine(Path, System.IO.Path.Combine("config", "files", folder.Name + "." + folder.Id.ToString() + ".zip"));
             return result;
         }
 

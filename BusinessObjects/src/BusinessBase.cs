@@ -7,13 +7,13 @@ using BraviDor.Data.BusinessObjects.Validation;
 namespace BraviDor.Data.BusinessObjects
 {
     /// <summary>
-    /// What stand-alone and dependable business objects share: an id, the environment they
-    /// belong to and their validation.
+    /// What stand-alone and dependable business objects share: an id (a new one for a new
+    /// object), the environment they belong to and their validation.
     /// </summary>
     [Serializable]
     public abstract class BusinessBase : IIdObject, ISimpleValidatable
     {
-        public Guid Id { get; set; }
+        public Guid Id { get; set; } = Guid.NewGuid();
 
         public virtual IIdObject EnvironmentInfo { get; set; } = new IdObject(Guid.Empty);
 

@@ -11,7 +11,7 @@ namespace BraviDor.Data.BusinessObjects
     /// Deep copies business objects through a Json.NET round trip. Only properties that can be
     /// written travel, non-public setters included; a property backed by a [NonSerialized] field
     /// does not, and neither does a parent, nor a lock (the copy keeps the one its constructor
-    /// bound to it).
+    /// bound to it). A value in an object-typed member keeps its type.
     /// </summary>
     internal static class ObjectCloner
     {
@@ -56,7 +56,13 @@ namespace BraviDor.Data.BusinessObjects
                 if (member is PropertyInfo info)
                 {
                     property.Writable = info.SetMethod != null;
-                    property.Ignored |= info.SetMethod == null || IsBackedByNonSerializedField(info) || typeof(Locking.ILock).IsAssignableFrom(info.PropertyType);
+                    property.Ignored |= info.SetMethod == null || IsBackedByNonSerializedField(info) || typeof(Locking.ILock).IsAssignableFrom(info.PropertyType)
+                        || info.PropertyType == typeof(IParent);
+                }
+
+                if (property.PropertyType == typeof(object))
+                {
+                    property.Converter = new TypedValueConverter();
                 }
 
                 return property;
@@ -75,6 +81,44 @@ namespace BraviDor.Data.BusinessObjects
                 }
 
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// Writes a value beside the name of its type, so that it is read back as that type (an int
+        /// not as a long, a Guid not as a string).
+        /// </summary>
+        private class TypedValueConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType)
+            {
+                return objectType == typeof(object);
+            }
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                writer.WriteStartObject();
+                writer.WritePropertyName("Type");
+                writer.WriteValue(value.GetType().AssemblyQualifiedName);
+                writer.WritePropertyName("Value");
+                serializer.Serialize(writer, value);
+                writer.WriteEndObject();
+            }
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
+
+                reader.Read();
+                var type = Type.GetType(reader.ReadAsString());
+                reader.Read();
+                reader.Read();
+                var value = serializer.Deserialize(reader, type);
+                reader.Read();
+                return value;
             }
         }
     }

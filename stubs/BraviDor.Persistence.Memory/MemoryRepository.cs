@@ -126,7 +126,7 @@ namespace BraviDor.Persistence.Memory
         /// </summary>
         public new void UpdatePluginVariables(List<AmVariable> updatedVariables)
         {
-            foreach (var variable in updatedVariables)
+            foreach (var variable in updatedVariables.ToList())
             {
                 var plugin = _plugins.Get(variable.OriginId);
                 var index = plugin.GlobalVariables.FindIndex(v => v.Id == variable.Id);
@@ -173,13 +173,26 @@ namespace BraviDor.Persistence.Memory
 
         public new List<AmMediaInfo> ReadAllMedia() => _media.All();
 
-        public new void AddMedia(AmMediaInfo amMediaInfo) => _media.Put(amMediaInfo);
+        public new void AddMedia(AmMediaInfo amMediaInfo) => PutMedia(amMediaInfo);
 
         public new AmMediaInfo GetMedia(Guid mediaInfoId) => _media.Get(mediaInfoId);
 
         public new void DeleteMedia(Guid mediaInfoId) => _media.Delete(mediaInfoId);
 
-        public new void UpdateMedia(AmMediaInfo mediaInfo) => _media.Put(mediaInfo);
+        public new void UpdateMedia(AmMediaInfo mediaInfo) => PutMedia(mediaInfo);
+
+        /// <summary>
+        /// Stores the media, its revisions carrying its id.
+        /// </summary>
+        private void PutMedia(AmMediaInfo mediaInfo)
+        {
+            foreach (var revision in mediaInfo.Revisions)
+            {
+                revision.MediaId = mediaInfo.Id;
+            }
+
+            _media.Put(mediaInfo);
+        }
 
         public new string GetMediaFolder(AmMediaInfo amMediaInfo, string pathToRevision)
         {

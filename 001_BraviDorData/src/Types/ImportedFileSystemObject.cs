@@ -7,13 +7,18 @@ namespace BraviDor.Data.Types
     /// collection, or Guid.Empty.
     /// </summary>
     [Serializable]
-    public abstract class ImportedFileSystemObject
+    public abstract class ImportedFileSystemObject : ICloneable
     {
         public Guid Id { get; set; }
 
         public string Name { get; set; }
 
         public Guid PackageGuid { get; set; }
+
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 
     [Serializable]

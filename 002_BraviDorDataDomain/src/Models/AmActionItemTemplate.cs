@@ -108,7 +108,7 @@ public class AmActionItemTemplate : ConcreteObject<AmActionItemTemplate>, IParen
 	private void SetPackageGuidPropertyForImportedFileFolder(Guid componentGuid, IAmVariable variable)
 	{
 		// Imported files and folders are stamped with the owning package's Id. Note that this
-		// mutates the value object, which may be shared with the template's value.
+		// mutates the value object.
 		var obj = ((IAmVariableValue)variable).Value;
 		if (obj is ImportedFile file)
 		{

@@ -26,33 +26,18 @@ public class DataManagerContainer : IDataManagerContainer
 	/// <summary>
 	/// The manager registered last that is still registered.
 	/// </summary>
-	public IEnvironmentManager Current
-	{
-		get
-		{
-			lock (_managers)
-			{
-				return _managers.LastOrDefault() ?? throw new PersistorUnselectedException("No environment is registered.");
-			}
-		}
-	}
+	public IEnvironmentManager Current => _managers.LastOrDefault() ?? throw new PersistorUnselectedException("No environment is registered.");
 
 	public IEnvironmentManager GetById(Guid environmentId)
 	{
-		lock (_managers)
-		{
-			return _managers.FirstOrDefault(m => m.EnvironmentId == environmentId)
-				?? throw new EnvironmentDoesntExistException($"Environment with id {environmentId} is not registered.");
-		}
+		return _managers.FirstOrDefault(m => m.EnvironmentId == environmentId)
+			?? throw new EnvironmentDoesntExistException($"Environment with id {environmentId} is not registered.");
 	}
 
 	public IEnvironmentManager GetByName(string environmentName)
 	{
-		lock (_managers)
-		{
-			return _managers.FirstOrDefault(m => m.EnvironmentName == environmentName)
-				?? throw new EnvironmentDoesntExistException($"Environment \"{environmentName}\" is not registered.");
-		}
+		return _managers.FirstOrDefault(m => m.EnvironmentName == environmentName)
+			?? throw new EnvironmentDoesntExistException($"Environment \"{environmentName}\" is not registered.");
 	}
 
 	/// <summary>
@@ -60,19 +45,13 @@ public class DataManagerContainer : IDataManagerContainer
 	/// </summary>
 	public void Register(IEnvironmentManager dataManager)
 	{
-		lock (_managers)
-		{
-			_managers.RemoveAll(m => m.EnvironmentId == dataManager.EnvironmentId);
-			_managers.Add(dataManager);
-		}
+		_managers.RemoveAll(m => m.EnvironmentId == dataManager.EnvironmentId);
+		_managers.Add(dataManager);
 	}
 
 	public void Unregister(Guid environmentManagerId)
 	{
-		lock (_managers)
-		{
-			_managers.RemoveAll(m => m.EnvironmentId == environmentManagerId);
-		}
+		_managers.RemoveAll(m => m.EnvironmentId == environmentManagerId);
 	}
 
 	public IAmDtapRepository GetEnvironmentsRepository()
@@ -87,12 +66,9 @@ public class DataManagerContainer : IDataManagerContainer
 	{
 		foreach (var environment in GetEnvironmentsRepository().GetAllEnvironments())
 		{
-			lock (_managers)
+			if (_managers.All(m => m.EnvironmentId != environment.Id))
 			{
-				if (_managers.All(m => m.EnvironmentId != environment.Id))
-				{
-					_managers.Add(EnvironmentManager.GetEnvironmentManager(environment.Id, _repositoryFactory(environment)));
-				}
+				_managers.Add(EnvironmentManager.GetEnvironmentManager(environment, _repositoryFactory(environment)));
 			}
 		}
 	}

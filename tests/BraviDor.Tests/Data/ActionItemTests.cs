@@ -47,6 +47,7 @@ public class ActionItemTests
         var source = item.Variables[1];
         Assert.NotEqual(Guid.Empty, source.Id);
         Assert.Equal(componentId, ((ImportedFile)source.Value).PackageGuid);
+        Assert.Equal(Guid.Empty, ((ImportedFile)template.Fields[1].Value).PackageGuid);
         Assert.Equal(VariableScope.ActionItem, source.VariableScope);
 
         Assert.Null(Template(isValid: false).CreateInstance(componentId));

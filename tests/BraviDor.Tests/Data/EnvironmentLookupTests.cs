@@ -20,7 +20,7 @@ public class EnvironmentLookupTests : IDisposable
 
     public void Dispose() => Directory.Delete(root, true);
 
-    // The share keeps the code's own folder names, "config\files" and "config\packages\<id>\Files".
+    // The share keeps the code's own folders, config/files and config/packages/<id>/Files.
     private string Touch(string folder, string name)
     {
         var path = Path.Combine(root, folder, name);
@@ -35,14 +35,14 @@ public class EnvironmentLookupTests : IDisposable
         var file = new ImportedFile { Id = Guid.NewGuid(), Name = "setup.txt" };
 
         Assert.Equal(string.Empty, env.GetImportedFilePath(file));
-        var older = Touch("config\\files", $"setup.txt.{file.Id}");
+        var older = Touch(Path.Combine("config", "files"), $"setup.txt.{file.Id}");
         Assert.Equal(older, env.GetImportedFilePath(file));
-        var newer = Touch("config\\files", $"setup.{file.Id}.txt");
+        var newer = Touch(Path.Combine("config", "files"), $"setup.{file.Id}.txt");
         Assert.Equal(newer, env.GetImportedFilePath(file));
 
         file.PackageGuid = Guid.NewGuid();
         Assert.Equal(older, env.GetImportedFilePath(file));
-        var inPackage = Touch($"config\\packages\\{file.PackageGuid}\\Files", $"setup.{file.Id}.txt");
+        var inPackage = Touch(Path.Combine("config", "packages", file.PackageGuid.ToString(), "Files"), $"setup.{file.Id}.txt");
         Assert.Equal(inPackage, env.GetImportedFilePath(file));
 
         Assert.Equal(string.Empty, env.GetImportedFilePath(null));
@@ -54,10 +54,10 @@ public class EnvironmentLookupTests : IDisposable
     public void ImportedFolder_PackageZipWhenItExistsElseTheSharedFilesPath()
     {
         var folder = new ImportedFolder { Id = Guid.NewGuid(), Name = "scripts", PackageGuid = Guid.NewGuid() };
-        var shared = Path.Combine(root, "config\\files", $"scripts.{folder.Id}.zip");
+        var shared = Path.Combine(root, "config", "files", $"scripts.{folder.Id}.zip");
 
         Assert.Equal(shared, env.GetImportedFolderPath(folder));
-        var inPackage = Touch($"config\\packages\\{folder.PackageGuid}\\Files", $"scripts.{folder.Id}.zip");
+        var inPackage = Touch(Path.Combine("config", "packages", folder.PackageGuid.ToString(), "Files"), $"scripts.{folder.Id}.zip");
         Assert.Equal(inPackage, env.GetImportedFolderPath(folder));
         Assert.Equal(string.Empty, env.GetImportedFolderPath(new ImportedFolder { Id = folder.Id }));
     }
@@ -70,13 +70,13 @@ public class EnvironmentLookupTests : IDisposable
         env.Packages.Add(package);
         env.Plugins.Add(plugin);
         var file = new ImportedFile { Id = Guid.NewGuid(), Name = "a.cfg" };
-        var inPackage = Touch($"config\\packages\\{package.Id}\\Files", $"a.{file.Id}.cfg");
+        var inPackage = Touch(Path.Combine("config", "packages", package.Id.ToString(), "Files"), $"a.{file.Id}.cfg");
 
         Assert.Equal(inPackage, env.GetImportedFileOrFolderPath(new Variable(package.Id) { Value = file }));
         Assert.Equal(package.Id, file.PackageGuid);
 
         var folder = new ImportedFolder { Id = Guid.NewGuid(), Name = "f" };
-        Assert.Equal(Path.Combine(root, "config\\files", $"f.{folder.Id}.zip"),
+        Assert.Equal(Path.Combine(root, "config", "files", $"f.{folder.Id}.zip"),
             env.GetImportedFileOrFolderPath(new Variable(plugin.Id) { Value = folder }));
         Assert.Equal(Guid.Empty, folder.PackageGuid);
 

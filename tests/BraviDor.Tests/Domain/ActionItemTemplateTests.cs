@@ -37,6 +37,8 @@ namespace BraviDor.Tests.Domain
             Assert.Equal("C:\\Temp", item.Variables[0].Value);
             Assert.Equal(package.Id, ((ImportedFile)item.Variables[1].Value).PackageGuid);
             Assert.Equal(package.Id, ((ImportedFolder)item.Variables[2].Value).PackageGuid);
+            Assert.Equal(Guid.Empty, ((ImportedFile)template.Fields[1].Value).PackageGuid);
+            Assert.Equal(Guid.Empty, ((ImportedFolder)template.Fields[2].Value).PackageGuid);
         }
 
         [Fact]
@@ -67,7 +69,6 @@ namespace BraviDor.Tests.Domain
         public void DoCustomMapping_LinksTheMediaRevisionOrDropsItWhenTheMediaIsGone()
         {
             var media = AmMediaInfo.NewAmMediaInfo(EnvironmentId);
-            media.Id = Guid.NewGuid();
             media.Save();
             var package = AmPackage.NewPackage(EnvironmentId);
             package.MediaRevision = new AmMediaRevision(null) { MediaId = media.Id };

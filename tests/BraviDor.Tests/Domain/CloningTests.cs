@@ -103,6 +103,38 @@ namespace BraviDor.Tests.Domain
         }
 
         [Fact]
+        public void PackageClone_KeepsTheTypesOfVariableValues()
+        {
+            var package = AmPackage.NewPackage(EnvironmentId);
+            package.Name = "Office";
+            package.PrivateVariables.Add(Variable("Port", 8080));
+            package.PrivateVariables.Add(Variable("Key", Guid.NewGuid()));
+            package.PrivateVariables.Add(Variable("Kind", EnvironmentType.Testing));
+            package.OverriddenVariables.Add(AmOverriddenVariable.OverrideVariable(Variable("Retries", 3)));
+
+            var clone = package.Clone();
+
+            Assert.Equal(package.PrivateVariables.Select(v => v.Value), clone.PrivateVariables.Select(v => v.Value));
+            Assert.IsType<int>(clone.OverriddenVariables[0].Value);
+            Assert.True(clone.IsValid());
+        }
+
+        [Fact]
+        public void EnvironmentClone_InADtapChain_LeavesTheChainBehind()
+        {
+            var chain = AmDtapChain.NewAmDtapChain();
+            foreach (var environment in new[] { AmEnvironment.NewAmEnvironment(), AmEnvironment.NewAmEnvironment() })
+            {
+                chain.Environments.Add(environment);
+                environment.SetParent(chain);
+            }
+
+            var clone = chain.Environments[0].Clone();
+
+            Assert.Null(clone.Parent);
+        }
+
+        [Fact]
         public void VariableAndActionSetClones_AreReparented()
         {
             var package = AmPackage.NewPackage(EnvironmentId);

@@ -62,19 +62,30 @@ namespace BraviDor.Tests.Domain
             Assert.True(userLayer.Metadata.Properties.ContainsKey("Author"));
 
             var media = AmMediaInfo.NewAmMediaInfo(EnvironmentId);
-            media.Id = Guid.NewGuid();
             media.Vendor = "V";
             AssertRoundTrip(media, id => AmMediaInfo.GetMediaInfo(id));
+        }
+
+        [Fact]
+        public void NewObjects_GetTheirOwnIds()
+        {
+            foreach (var vendor in new[] { "Contoso", "Fabrikam" })
+            {
+                var media = AmMediaInfo.NewAmMediaInfo(EnvironmentId);
+                media.Vendor = vendor;
+                media.Save();
+            }
+
+            Assert.Equal(2, AmMediaInfo.ReadMedia().Count);
         }
 
         [Fact]
         public void Plugin_TakesItsEnvironmentFromTheCriteriaAndSavesOnlyItsGlobalVariables()
         {
             var stored = AmPlugin.NewAmPlugin();
-            stored.Id = Guid.NewGuid();
             Repository.AddPlugin(stored);
 
-            var plugin = AmPlugin.GetPlugin(stored.Id, EnvironmentId).Clone();
+            var plugin = AmPlugin.GetPlugin(stored.Id, EnvironmentId);
             Assert.Equal(EnvironmentId, plugin.EnvironmentInfo.Id);
             var variable = AmVariable.NewAmVariable(EnvironmentId);
             variable.Name = "Port";
@@ -115,7 +126,6 @@ namespace BraviDor.Tests.Domain
         public void EnvironmentsAndDtapChains_GoThroughTheEnvironmentsRepository()
         {
             var environment = AmEnvironment.NewAmEnvironment();
-            environment.Id = Guid.NewGuid();
             environment.Prefix = "DEV";
             environment.Save();
             Assert.Same(environment, AmEnvironment.GetAmEnvironment(environment.Id));
@@ -124,7 +134,6 @@ namespace BraviDor.Tests.Domain
             Assert.Null(DtapRepository.GetEnvironment(environment.Id));
 
             var chain = AmDtapChain.NewAmDtapChain();
-            chain.Id = Guid.NewGuid();
             chain.Name = "Main";
             chain.Save();
             var fetched = AmDtapChain.GetAmDtapChain(chain.Id, EnvironmentId);
@@ -133,6 +142,21 @@ namespace BraviDor.Tests.Domain
             fetched.Save();
             fetched.Delete();
             Assert.Null(AmDtapChain.GetAmDtapChain(chain.Id, EnvironmentId));
+        }
+
+        [Fact]
+        public void RegisteredExistingEnvironments_AreFoundByName()
+        {
+            foreach (var name in new[] { "Test", "Production" })
+            {
+                var environment = AmEnvironment.NewAmEnvironment();
+                environment.Name = name;
+                DtapRepository.AddEnvironment(environment);
+            }
+
+            DataManagers.RegisterExistingEnvironments();
+
+            Assert.Equal(DtapRepository.GetAllEnvironments()[0].Id, DataManagers.GetByName("Test").EnvironmentId);
         }
 
         private static void AssertRoundTrip<T>(T item, Func<Guid, T> get) where T : ConcreteObject<T>

@@ -47,7 +47,6 @@ namespace BraviDor.Tests.Domain
         private static AmMediaInfo NewMedia(string version)
         {
             var media = AmMediaInfo.NewAmMediaInfo(Guid.Empty);
-            media.Id = Guid.NewGuid();
             (media.Vendor, media.SoftwareName, media.Language, media.Version) = ("Contoso", "Editor", "en", version);
             return media;
         }

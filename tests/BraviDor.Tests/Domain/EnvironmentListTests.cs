@@ -9,11 +9,9 @@ namespace BraviDor.Tests.Domain
     /// <summary>Job 17: the environment list of a DTAP chain, template ids and environment details.</summary>
     public class EnvironmentListTests : DomainTest
     {
-        // A new environment has no id of its own (Guid.Empty): the caller gives it one.
         private static AmEnvironment NewEnvironment(EnvironmentType type)
         {
             var environment = AmEnvironment.NewAmEnvironment();
-            environment.Id = Guid.NewGuid();
             environment.Type = type;
             return environment;
         }

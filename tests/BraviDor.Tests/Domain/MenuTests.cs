@@ -53,7 +53,6 @@ namespace BraviDor.Tests.Domain
             userLayer.Name = "Personal";
             userLayer.Save();
             var media = AmMediaInfo.NewAmMediaInfo(EnvironmentId);
-            media.Id = Guid.NewGuid();
             media.Save();
 
             var menu = new MenuItemFactory().GetMenuItems();

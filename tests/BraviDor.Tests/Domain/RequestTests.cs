@@ -38,7 +38,6 @@ namespace BraviDor.Tests.Domain
         private AmMediaInfo SaveMedia()
         {
             var media = AmMediaInfo.NewAmMediaInfo(EnvironmentId);
-            media.Id = Guid.NewGuid();
             media.Vendor = "Contoso";
             media.SoftwareName = "Editor";
             media.Save();
@@ -97,7 +96,9 @@ namespace BraviDor.Tests.Domain
         {
             var media = SaveMedia();
             var revision = media.CreateRevision();
+            media.Save();
 
+            Assert.Equal(media.Id, revision.MediaId);
             Assert.Same(media, Assert.Single(AmMediaInfo.ReadMedia()));
             var mediaFolder = media.GetMediaFolder("1");
             Assert.StartsWith(CentralPath, mediaFolder);

@@ -58,7 +58,6 @@ namespace BraviDor.Tests.Domain
         public void DtapChain_WithTwoSourceEnvironments_ReportsTheEnvironmentList()
         {
             var chain = AmDtapChain.NewAmDtapChain();
-            chain.Id = Guid.NewGuid();
             chain.Name = "Main";
             var source = Environment("SRC");
             source.Type = EnvironmentType.Source;
@@ -171,7 +170,6 @@ namespace BraviDor.Tests.Domain
         private static AmEnvironment Environment(string prefix)
         {
             var environment = AmEnvironment.NewAmEnvironment();
-            environment.Id = Guid.NewGuid();
             environment.Name = Guid.NewGuid().ToString();
             environment.Prefix = prefix;
             return environment;
@@ -180,7 +178,6 @@ namespace BraviDor.Tests.Domain
         private AmMediaInfo Media()
         {
             var media = AmMediaInfo.NewAmMediaInfo(EnvironmentId);
-            media.Id = Guid.NewGuid();
             media.Vendor = "V";
             media.SoftwareName = "App";
             media.Version = "1";

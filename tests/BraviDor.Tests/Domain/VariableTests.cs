@@ -150,7 +150,6 @@ namespace BraviDor.Tests.Domain
         private AmPlugin Plugin(params AmVariable[] globalVariables)
         {
             var plugin = AmPlugin.NewAmPlugin();
-            plugin.Id = Guid.NewGuid();
             foreach (var variable in globalVariables)
             {
                 plugin.GlobalVariables.Add(variable);

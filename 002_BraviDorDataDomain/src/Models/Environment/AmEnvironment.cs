@@ -23,7 +23,7 @@ namespace BraviDor.Data.Domain.Models.Environment
     /// from a template or cloned from another environment.
     /// </summary>
     [Serializable]
-    public class AmEnvironment : ConcreteObject<AmEnvironment>, IClonableObject, IConcreteChild
+    public class AmEnvironment : ConcreteObject<AmEnvironment>, IClonableObject, IConcreteChild, IAMObject
     {
         /// <summary>
         /// Marked for JSON so it is serialized even though it is an explicit interface member, and
