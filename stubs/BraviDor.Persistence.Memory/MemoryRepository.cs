@@ -1,5 +1,5 @@
 // In-memory stand-in for the persistor of one environment. It keeps what the domain hands it,
-// makes media folders under the central path it is given, and stands in for a licence server
+// makes media folders under the central path it is given, and stands in for a license server
 // that always refuses. Members the domain does not call stay with DefaultAMPersistor.
 using System;
 using System.Collections.Generic;
@@ -209,11 +209,11 @@ namespace BraviDor.Persistence.Memory
         public new string GetCentralPath() => _centralPath;
 
         /// <summary>
-        /// Stands in for the licence server: the licence is always refused.
+        /// Stands in for the license server: the license is always refused.
         /// </summary>
         public new LicenseCheckResponse CheckLicense()
         {
-            return new LicenseCheckResponse { LicenseIsValid = false, LicenseErrorMessage = "No licence server is available." };
+            return new LicenseCheckResponse { LicenseIsValid = false, LicenseErrorMessage = "No license server is available." };
         }
 
         #region Import

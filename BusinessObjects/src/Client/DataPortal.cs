@@ -1,6 +1,5 @@
 using System;
 using BraviDor.Data.BusinessObjects.Actions;
-using BraviDor.Data.BusinessObjects.Exceptions;
 
 namespace BraviDor.Data.BusinessObjects.Client
 {
@@ -15,12 +14,7 @@ namespace BraviDor.Data.BusinessObjects.Client
         /// </summary>
         public static T Fetch<T>(Criteria criteria)
         {
-            if (Activator.CreateInstance(typeof(T), true) is not IFetchable fetcher)
-            {
-                throw new DataPortalException($"{typeof(T).Name} cannot be fetched.");
-            }
-
-            var result = fetcher.Fetch(criteria);
+            var result = ((IFetchable)Activator.CreateInstance(typeof(T), true)).Fetch(criteria);
             result?.MarkOld();
             return (T)result;
         }

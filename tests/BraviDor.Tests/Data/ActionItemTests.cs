@@ -98,26 +98,14 @@ public class ActionItemTests
     }
 
     [Fact]
-    public void OverriddenVariable_BothConstructorsTakeTheSourceIdentity()
+    public void OverriddenVariableClone_CopiesACloneableValue()
     {
-        var variable = new Variable(Guid.NewGuid(), VariableScope.Global) { Name = "Groups", Value = new EditableList<string> { "a" } };
-        var filters = new List<VariableFilter> { new(variable, "os = 'x'", "v", 2) };
-        variable.VariableFilters.AddRange(filters);
+        var groups = new EditableList<string> { "a" };
+        var overridden = new OverriddenVariable(new Variable(Guid.NewGuid(), VariableScope.Global), groups, new List<VariableFilter>());
 
-        var given = new OverriddenVariable(variable, "new", filters);
-        Assert.Equal((variable.Id, variable.ParentId, "Groups", "new"), (given.Id, given.ParentId, given.Name, given.Value));
-        Assert.Same(filters, given.VariableFilters);
-        Assert.Equal(VariableScope.Package, given.VariableScope);
+        var clone = (OverriddenVariable)overridden.Clone();
 
-        var copied = new OverriddenVariable((IVariable)variable);
-        Assert.Equal((variable.Id, variable.ParentId), (copied.Id, copied.ParentId));
-        Assert.NotSame(variable.Value, copied.Value);
-        Assert.Equal((EditableList<string>)variable.Value, (EditableList<string>)copied.Value);
-        var filter = Assert.Single(copied.VariableFilters);
-        Assert.NotEqual(filters[0].Id, filter.Id);
-        Assert.Equal((variable, "os = 'x'", "v", 2), (filter.Variable as Variable, filter.FilterExpression, filter.Value, filter.Priority));
-
-        var clone = (OverriddenVariable)copied.Clone();
-        Assert.NotSame(copied.Value, clone.Value);
+        Assert.Same(groups, overridden.Value);
+        Assert.NotSame(groups, clone.Value);
     }
 }

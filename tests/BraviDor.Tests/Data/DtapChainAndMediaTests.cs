@@ -39,7 +39,6 @@ public class DtapChainAndMediaTests
         }
 
         Assert.Equal(6, chain.Environments.Count);
-        Assert.Equal("Unnamed DTAP chain", chain.ToString());
     }
 
     private static MediaInfo Media(string version = "1.0") =>

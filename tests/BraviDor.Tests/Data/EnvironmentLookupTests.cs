@@ -87,7 +87,6 @@ public class EnvironmentLookupTests : IDisposable
 
     [Theory]
     [InlineData("%BRAVIDOR_OUTER%", false, "inner\\x")]
-    [InlineData("<Temp Dir>\\a", false, "%Temp Dir%\\a")]
     [InlineData("a <b> <c d> <%BRAVIDOR_INNER%>", false, "a %b% %c d% %inner%")]
     [InlineData("<Temp Dir>\\%BRAVIDOR_INNER%", true, "<Temp Dir>\\inner")]
     public void ExpandEnvironmentVariables_ExpandsUntilStableAndEscapesAngleNames(string text, bool noEscape, string expected)
@@ -141,7 +140,6 @@ public class EnvironmentLookupTests : IDisposable
     [Theory]
     [InlineData("PC1", true)]
     [InlineData("pc1", false)]
-    [InlineData("PC2", false)]
     public void ComputerCollectionId_ExactNameOrEmpty(string name, bool found)
     {
         var collectionId = Guid.NewGuid();

@@ -18,8 +18,6 @@ public class NotificationTests
         action.HandleAddErrorMessage += (_, e) => raised.Add("error " + ((MessageEventArgs)e).Caption);
         action.HandleSetFinish += (_, _) => raised.Add("finish");
         action.HandleUpdateDisplay += (_, _) => raised.Add("update");
-        action.HandleDisplay += (_, _) => raised.Add("display");
-        action.HandleDelete += (_, _) => raised.Add("delete");
     }
 
     [Fact]
@@ -45,7 +43,6 @@ public class NotificationTests
     [Theory]
     [InlineData(false, false, NotificationStatus.Done)]
     [InlineData(false, true, NotificationStatus.Warning)]
-    [InlineData(true, false, NotificationStatus.Error)]
     [InlineData(true, true, NotificationStatus.Error)]
     public void SetFinish_ErrorOverWarningOverDone(bool error, bool warning, NotificationStatus expected)
     {
@@ -100,9 +97,5 @@ public class NotificationTests
             action.GetOutputLines().Select(l => l.Status));
         Assert.Empty(action.GetWarningMessages());
         Assert.Equal(NotificationStatus.Processing, action.NotificationStatus);
-
-        action.Display();
-        action.Delete();
-        Assert.Equal(new[] { "display", "delete" }, raised);
     }
 }

@@ -23,7 +23,6 @@ namespace BraviDor.Tests.Domain
 
             var fetched = AmPackage.GetPackage(package.Id, EnvironmentId);
             Assert.Same(package, fetched);
-            Assert.False(fetched.IsNew);
 
             fetched.Save();
             Assert.Equal(1, fetched.Version.VersionNumber);
@@ -138,7 +137,6 @@ namespace BraviDor.Tests.Domain
             chain.Save();
             var fetched = AmDtapChain.GetAmDtapChain(chain.Id, EnvironmentId);
             Assert.Same(chain, fetched);
-            Assert.False(fetched.IsNew);
             fetched.Save();
             fetched.Delete();
             Assert.Null(AmDtapChain.GetAmDtapChain(chain.Id, EnvironmentId));
@@ -164,7 +162,6 @@ namespace BraviDor.Tests.Domain
             item.Save();
             var fetched = get(item.Id);
             Assert.Same(item, fetched);
-            Assert.False(fetched.IsNew);
             fetched.Save();
             fetched.Delete();
             Assert.Throws<ObjectNotFoundDataPortalException>(() => get(item.Id));

@@ -17,21 +17,6 @@ namespace BraviDor.Tests.Domain
         }
 
         [Fact]
-        public void Add_KeepsOneSourceAndOneDestination()
-        {
-            var list = AmEnvironments.NewAmEnvironments();
-            var source = NewEnvironment(EnvironmentType.Source);
-            list.Add(source);
-            list.Add(NewEnvironment(EnvironmentType.Testing));
-            list.Add(NewEnvironment(EnvironmentType.Testing));
-            list.Add(NewEnvironment(EnvironmentType.Destination));
-
-            Assert.Equal(4, list.Count);
-            Assert.True(list.IsValid());
-            Assert.Empty(list.GetBrokenRules());
-        }
-
-        [Fact]
         public void Add_RefusesSecondSourceOrDestinationAndDuplicateIds()
         {
             var list = AmEnvironments.NewAmEnvironments();

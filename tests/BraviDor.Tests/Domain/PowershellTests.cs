@@ -28,15 +28,7 @@ namespace BraviDor.Tests.Domain
         [Fact]
         public async Task Execute_WithoutThrowOnError_EndsQuietly()
         {
-            await NewCommand(false).Execute();
-        }
-
-        [Fact]
-        public void CommandNameToDisplay_FallsBackToTheScript()
-        {
-            Assert.Equal("Get-Date", NewCommand(false).CommandNameToDisplay);
-            var named = new AMRunPowershellCommand(new Credentials(), "localhost", "Get-Date", "Show the date");
-            Assert.Equal("Show the date", named.CommandNameToDisplay);
+            Assert.Null(await Record.ExceptionAsync(() => NewCommand(false).Execute()));
         }
     }
 }

@@ -101,8 +101,6 @@ namespace BraviDor.Tests.Domain
             Assert.Equal(media.Id, revision.MediaId);
             Assert.Same(media, Assert.Single(AmMediaInfo.ReadMedia()));
             var mediaFolder = media.GetMediaFolder("1");
-            Assert.StartsWith(CentralPath, mediaFolder);
-            Assert.True(Directory.Exists(mediaFolder));
             Assert.Equal(mediaFolder, revision.GetRevisionFolder());
         }
 

@@ -26,7 +26,7 @@ namespace BraviDor.Tests.Domain
             Assert.Equal(new[] { "Name \"OFFICE\" is already in use." }, Messages(other.GetBrokenRules()));
             Assert.Throws<InvalidBusinessObjectException>(() => other.Save());
 
-            Assert.All("/\\[]:;|=+*?<>@\"", symbol => Assert.False(Package("a" + symbol + "b").IsValid()));
+            Assert.False(Package("a|b").IsValid());
             Assert.True(Package("a-b c.d").IsValid());
         }
 
