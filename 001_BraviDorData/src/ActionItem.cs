@@ -98,9 +98,12 @@ namespace BraviDor.Data
                 return null;
             }
 
+            // The image is copied into a new Bitmap, as an image read from a stream needs that
+            // stream for as long as it is used.
             using (FileStream iconFileStream = new FileStream(pathToIcon, FileMode.Open, FileAccess.Read))
+            using (Image image = Image.FromStream(iconFileStream))
             {
-                return Image.FromStream(iconFileStream);
+                return new Bitmap(image);
             }
         }
 

@@ -129,9 +129,12 @@ namespace BraviDor.Data
                     return null;
                 }
 
+                // The image is copied into a new Bitmap, as an image read from a stream needs that
+                // stream for as long as it is used.
                 using (FileStream fileStream = new FileStream(pathToIcon, FileMode.Open, FileAccess.Read))
+                using (Image image = Image.FromStream(fileStream))
                 {
-                    return Image.FromStream(fileStream);
+                    return new Bitmap(image);
                 }
             }
             catch (Exception)

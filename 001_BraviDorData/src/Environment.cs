@@ -353,12 +353,16 @@ namespace BraviDor.Data
             if (computer != null)
             {
                 // With no collection given, the computer's own collection is used, so collection
-                // overrides still apply beneath the computer's overrides.
+                // overrides still apply beneath the computer's overrides. A collection that is not
+                // in Collections is skipped.
                 if (collection == null && computer.CollectionId != Guid.Empty)
                 {
                     var foundCollection = Collections.FirstOrDefault(c => c.Id == computer.CollectionId);
-                    result.AddRange(GetCollectionPackageVariables(foundCollection));
-                    ReplaceVariablesByOverrides(foundCollection, result);
+                    if (foundCollection != null)
+                    {
+                        result.AddRange(GetCollectionPackageVariables(foundCollection));
+                        ReplaceVariablesByOverrides(foundCollection, result);
+                    }
                 }
                 ReplaceVariablesByOverrides(computer, result);
             }

@@ -13,12 +13,8 @@ namespace BraviDor.Data
         public Guid Id { get; set; }
         public string Name { get; set; }
 
-        /// <summary>
-        /// Every call assigns a new Id, so displaying a filter changes its identity.
-        /// </summary>
         public override string ToString()
         {
-            Id = Guid.NewGuid();
             if (string.IsNullOrEmpty(Name))
             {
                 return base.ToString();

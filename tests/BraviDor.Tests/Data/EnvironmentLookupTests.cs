@@ -163,4 +163,13 @@ public class EnvironmentLookupTests : IDisposable
         Assert.Equal(string.Join(Path.DirectorySeparatorChar, "Tools", "Editors", "Text"), text.GetPath());
         Assert.Equal("Tools", tools.GetPath());
     }
+
+    [Fact]
+    public void Filter_ShowsItsNameAndKeepsItsId()
+    {
+        var id = Guid.NewGuid();
+        var filter = new Filter { Id = id, Name = "Servers" };
+        Assert.Equal("Servers", filter.ToString());
+        Assert.Equal(id, filter.Id);
+    }
 }

@@ -129,6 +129,9 @@ public class VariableResolutionTests
 
         // Without a collection, the computer's own collection is layered under its overrides.
         Assert.Equal(expected[..4], env.GetVariables(null, computer, package, null));
+        // A computer's collection that the environment does not hold is skipped.
+        computer.CollectionId = Guid.NewGuid();
+        Assert.Equal(new IVariable[] { global, packageOverride, ofPackage, own }, env.GetVariables(null, computer, package, null));
         // Only the plugin globals are there when nothing else is given.
         Assert.Equal(new IVariable[] { global, second }, env.GetVariables(Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty));
     }
