@@ -88,9 +88,12 @@ namespace BraviDor.Data.Domain.Icons
 
         private Image GetImageFromByteArray(byte[] bytes)
         {
+            // Copied into a new Bitmap, as an image read from a stream needs that stream for as
+            // long as it is used.
             using (MemoryStream ms = new MemoryStream(bytes))
+            using (Image image = Image.FromStream(ms))
             {
-                return Image.FromStream(ms);
+                return new Bitmap(image);
             }
         }
 

@@ -113,10 +113,11 @@ public class AmActionItem : DependableObject<AmActionItem>, IAmAction, IParent
 			return null;
 
 		using var ms = new System.IO.FileStream(originalIcon, FileMode.Open, FileAccess.Read);
+		using var image = Image.FromStream(ms);
 
-		// The stream is disposed when the method returns, while GDI+ images may keep reading from
-		// their source stream.
-		return Image.FromStream(ms);
+		// The image is copied into a new Bitmap, as GDI+ images may keep reading from their source
+		// stream, which is disposed when the method returns.
+		return new Bitmap(image);
 	}
 
 	public override AmActionItem Clone()
@@ -146,7 +147,7 @@ public class AmActionItem : DependableObject<AmActionItem>, IAmAction, IParent
 	#region IParent impplemetation
 	public void RemoveChild(IChild child)
 	{
-		if (child is AmVariable variable)
+		if (child is AmActionItemVariable variable)
 		{
 			// Variables are matched by Id rather than by reference, so copies with the same Id are
 			// removed as well.

@@ -386,7 +386,7 @@ namespace BraviDor.Data.Domain.Models
 				packages.AddRange(collection.CollectionPackages.Select(cp => new AmEntityPackage { OrderNumber = cp.OrderNumber, Package = cp.Package }));
 				if (!excludeLayerPackages)
 				{
-					var collectionLayers = collection.CollectionLayers.Select(lp => lp.Layer).ToList();
+					var collectionLayers = collection.CollectionLayers.Where(lp => lp.Layer != null).Select(lp => lp.Layer).ToList();
 					foreach (var layer in collectionLayers)
 					{
 						packages.AddRange(layer.LayerPackages.Select(lp => new AmEntityPackage { OrderNumber = lp.OrderNumber, Package = lp.Package }));
@@ -499,9 +499,8 @@ namespace BraviDor.Data.Domain.Models
 			var environmentId = collection.EnvironmentInfo.Id;
 			foreach (var collectionLayer in collection.CollectionLayers.ToList())
 			{
-				// Layer ids are looked up among all collections, not layers, so a layer is kept
-				// only when a collection shares its id.
-				if (ApplicationContext.Current.GetContext<IDataManagerContainer>().GetById(environmentId).Repository.GetAllCollections().Any(cl => cl.Id == collectionLayer.Layer.Id))
+				// A layer is kept only when the repository still holds it.
+				if (ApplicationContext.Current.GetContext<IDataManagerContainer>().GetById(environmentId).Repository.GetAllLayers().Any(cl => cl.Id == collectionLayer.Layer.Id))
 				{
 					collectionLayer.Layer = AmLayer.GetLayer(collectionLayer.Layer.Id, collection.EnvironmentInfo.Id);
 				}

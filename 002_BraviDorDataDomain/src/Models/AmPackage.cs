@@ -43,8 +43,7 @@ namespace BraviDor.Data.Domain.Models
         private const char InvalidSymbolReplacement = '_';
 
         /// <summary>
-        /// Not serialized, so after deserialization this stays null until it is assigned again;
-        /// only the constructor assigns it.
+        /// Not serialized; the constructor assigns it, and OnDeserialized assigns it again.
         /// </summary>
         [field: NonSerialized] private AmPackageVariableHandler _variableHandler;
 
@@ -138,6 +137,12 @@ namespace BraviDor.Data.Domain.Models
             {
                 _variableHandler = value;
             }
+        }
+
+        [System.Runtime.Serialization.OnDeserialized]
+        internal void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+        {
+            VariableHandler = new AmPackageVariableHandler(this);
         }
 
         /// <inheritdoc />

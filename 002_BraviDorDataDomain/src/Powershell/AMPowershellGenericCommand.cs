@@ -159,13 +159,14 @@ namespace BraviDor.Data.Domain.Powershell
                 connectionInfo = new System.Management.Automation.Runspaces.WSManConnectionInfo(uri);
             }
 
-            var runSpace =
+            // Disposing the runspace closes it, also when Open or Invoke throws.
+            using var runSpace =
                 System.Management.Automation.Runspaces.RunspaceFactory.CreateRunspace(connectionInfo);
 
             runSpace.Open();
             runSpace.CreatePipeline();
 
-            var psExecutor = System.Management.Automation.PowerShell.Create();
+            using var psExecutor = System.Management.Automation.PowerShell.Create();
 
             //Sleep and wait for Server response.
             System.Threading.Thread.Sleep(3000);

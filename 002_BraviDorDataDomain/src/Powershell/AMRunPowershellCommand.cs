@@ -68,7 +68,7 @@ namespace BraviDor.Data.Domain.Powershell
                         runSpace.Open();
                         runSpace.CreatePipeline();
 
-                        var psExecutor = PowerShell.Create();
+                        using var psExecutor = PowerShell.Create();
 
                         //Sleep and wait for Presentation Server response.
                         Thread.Sleep(3000);

@@ -127,7 +127,8 @@ namespace BraviDor.Data.Domain.Powershell
                     return;
                 }
 
-                var runSpace = RunspaceFactory.CreateRunspace(new AMPSHost(), connectionInfo);
+                // Disposing the runspace closes it, on every way out of this method.
+                using var runSpace = RunspaceFactory.CreateRunspace(new AMPSHost(), connectionInfo);
 
                 if (_worker.CancellationPending)
                 {
@@ -138,7 +139,7 @@ namespace BraviDor.Data.Domain.Powershell
                 runSpace.Open();
                 runSpace.CreatePipeline();
 
-                var psExecutor = PowerShell.Create();
+                using var psExecutor = PowerShell.Create();
 
                 //Sleep and wait for Presentation Server response.
                 Thread.Sleep(3000);
@@ -151,7 +152,6 @@ namespace BraviDor.Data.Domain.Powershell
                 if (_worker.CancellationPending)
                 {
                     e.Cancel = true;
-                    // Returning here skips Close, so a cancelled run leaves the runspace open.
                     return;
                 }
 

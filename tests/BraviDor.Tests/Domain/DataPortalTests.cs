@@ -44,6 +44,11 @@ namespace BraviDor.Tests.Domain
             Assert.Equal(System.Environment.UserName, collection.Metadata.Properties["Author"]);
             Assert.False(AmCollection.TryGetCollection(collection.Id, EnvironmentId, out _));
 
+            // A layer entry without its layer is passed over when the packages are listed.
+            collection.CollectionLayers.Add(new AmCollectionLayer());
+            collection.Save();
+            Assert.Empty(AmCollection.GetCollectionPackagesIds(collection.Id, EnvironmentId));
+
             var layer = AmLayer.NewLayer(EnvironmentId);
             layer.Name = "Base";
             AssertRoundTrip(layer, id => AmLayer.GetLayer(id, EnvironmentId));

@@ -36,6 +36,7 @@ namespace BraviDor.Tests.Domain
             Assert.Contains(testing.Id.ToString(), error.Message);
 
             Assert.False(list.CanUpdateEnvironment(NewEnvironment(EnvironmentType.Source)));
+            Assert.True(list.CanUpdateEnvironment(source));
             Assert.True(list.CanUpdateEnvironment(NewEnvironment(EnvironmentType.Testing)));
             Assert.Throws<InvalidOperationException>(() => list.CanUpdateEnvironment(NewEnvironment(EnvironmentType.Destination), true));
             Assert.Equal(3, list.Count);

@@ -146,6 +146,12 @@ namespace BraviDor.Tests.Domain
 
             media.Version = "2";
             media.Save();
+
+            // An edited copy of a saved media is checked against the others, not its stored self.
+            var edited = media.Clone();
+            Assert.True(edited.IsValid());
+            edited.Version = "1";
+            Assert.False(edited.IsValid());
         }
 
         private static string[] Messages(ValidationRules rules)

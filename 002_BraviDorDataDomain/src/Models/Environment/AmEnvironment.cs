@@ -48,7 +48,7 @@ namespace BraviDor.Data.Domain.Models.Environment
         /// empty prefix and need a new one before they validate.
         /// </summary>
         [AmStringRequired]
-        [AmRegex(@"^[a-zA-Z0-9-_]")]
+        [AmRegex(@"^[a-zA-Z0-9-_]+$")]
         public string Prefix { get; set; }
 
         public EnvironmentType Type { get; set; }

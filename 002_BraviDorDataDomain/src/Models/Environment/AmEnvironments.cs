@@ -207,10 +207,9 @@ namespace BraviDor.Data.Domain.Models.Environment
         /// <returns>Whether the environment can be added without breaking the dtap chain constraints</returns>
         public bool CanUpdateEnvironment(AmEnvironment environment, bool throwOnError = false)
         {
-            // There is no Id check here; the count covers every entry of this type already in the
-            // list, whatever its Id.
+            // The environment itself is not counted, so it may keep its own type.
             var envType = environment.Type;
-            var count = this.Count(e => e.Type == envType);
+            var count = this.Count(e => e.Type == envType && e.Id != environment.Id);
             if (envType == EnvironmentType.Destination ||
                 envType == EnvironmentType.Source)
             {

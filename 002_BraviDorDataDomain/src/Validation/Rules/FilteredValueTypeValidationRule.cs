@@ -35,9 +35,7 @@ namespace BraviDor.Data.Domain.Validation.Rules
             // derived type fails.
             if(amObject.Value != null && amObject.Value.GetType() != type)
             {
-                // The message reports the parent's runtime type, which can differ from the type
-                // that was compared.
-                result.AddErrorMessage(string.Format("The specified filtered variable value type \"{0}\" does not match the original value type \"{1}\".", amObject.Value.GetType().FullName, amObject.Parent.GetType().FullName));
+                result.AddErrorMessage(string.Format("The specified filtered variable value type \"{0}\" does not match the original value type \"{1}\".", amObject.Value.GetType().FullName, type.FullName));
             }
 
             return result;

@@ -44,6 +44,9 @@ namespace BraviDor.Data.Domain.Validation.Rules
         {
             // A null name throws later, when ValidatePropertyForUniqueness calls ToString on it.
             var valueToCheck = businessObject.GetPropertyOfType<string>(propertyName);
+            // The object's own stored copy counts with the name being checked, as it may still
+            // hold the name from before an edit.
+            var itemId = businessObject.GetPropertyOfType<Guid>("Id");
             IEnumerable<string> existingValues;
             // Environments and DTAP chains must be unique across all environments; other types
             // only within their own environment.
@@ -52,7 +55,7 @@ namespace BraviDor.Data.Domain.Validation.Rules
                 existingValues =
                     ApplicationContext.Current.GetContext<IDataManagerContainer>().
                     GetEnvironmentsRepository().GetDomainItemsOfType<T>().
-                    Select(di => di.BusinessItem.Name);
+                    Select(di => di.BusinessItem.Id == itemId ? valueToCheck : di.BusinessItem.Name);
             }
             else
             {
@@ -60,7 +63,7 @@ namespace BraviDor.Data.Domain.Validation.Rules
                 existingValues =
                     ApplicationContext.Current.GetContext<IDataManagerContainer>().
                     GetById(businessObject.EnvironmentInfo.Id).Repository.GetDomainItemsOfType<T>().
-                    Select(di => di.BusinessItem.Name);
+                    Select(di => di.BusinessItem.Id == itemId ? valueToCheck : di.BusinessItem.Name);
             }
             var result = new ValidationResult();
             // Names differing only in case count as duplicates.
