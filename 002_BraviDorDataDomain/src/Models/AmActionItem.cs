@@ -112,12 +112,7 @@ public class AmActionItem : DependableObject<AmActionItem>, IAmAction, IParent
 		if (!System.IO.File.Exists(originalIcon))
 			return null;
 
-		using var ms = new System.IO.FileStream(originalIcon, FileMode.Open, FileAccess.Read);
-		using var image = Image.FromStream(ms);
-
-		// The image is copied into a new Bitmap, as GDI+ images may keep reading from their source
-		// stream, which is disposed when the method returns.
-		return new Bitmap(image);
+		return AmIconUtilities.ExtracImageFromFile(originalIcon);
 	}
 
 	public override AmActionItem Clone()
