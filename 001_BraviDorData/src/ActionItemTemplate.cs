@@ -64,32 +64,32 @@ namespace BraviDor.Data
 
             // Each instance gets a fresh Id. Name is left unset, so the item shows the template's
             // name until one is given.
-            var clonedActionItem = new ActionItem
+            var actionItem = new ActionItem
             {
                 Id = Guid.NewGuid(),
                 ActionItemTemplate = this,
                 Variables = new List<ActionItemVariable>()
             };
 
-            foreach (ActionItemVariable v in this.Fields)
+            foreach (ActionItemVariable field in this.Fields)
             {
-                clonedActionItem.Variables.Add(this.CreateVariableInstance(componentId, clonedActionItem, v));
+                actionItem.Variables.Add(this.CreateVariableInstance(componentId, actionItem, field));
             }
 
-            return clonedActionItem;
+            return actionItem;
         }
 
         internal ActionItemVariable CreateVariableInstance(Guid componentId, ActionItem actionItem, ActionItemVariable field)
         {
             // Every public writable property is copied from the template field by reflection. This
             // means new properties on ActionItemVariable are picked up without changes here.
-            PropertyInfo[] properyInfos = field.GetType().GetProperties();
+            PropertyInfo[] propertyInfos = field.GetType().GetProperties();
             var clonedActionItemVariable = new ActionItemVariable
             {
                 Type = field.Type
             };
 
-            foreach (PropertyInfo p in properyInfos)
+            foreach (PropertyInfo p in propertyInfos)
             {
                 // VariableFilters is skipped because its setter always throws. VariableValue is
                 // skipped so the instance never shares the template's holder object; the value

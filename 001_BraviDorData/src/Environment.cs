@@ -143,8 +143,8 @@ namespace BraviDor.Data
                     if (parentId == scopeElementId)
                     {
                         Component component = scope == Scope.Package ?
-                            Packages.FirstOrDefault(c => c.Id == scopeElementId) as Component :
-                            Plugins.FirstOrDefault(c => c.Id == scopeElementId) as Component;
+                            Packages.FirstOrDefault(c => c.Id == scopeElementId) :
+                            Plugins.FirstOrDefault(c => c.Id == scopeElementId);
                         if (component != null)
                         {
                             resultVariable = component.PrivateVariables.FirstOrDefault(v => v.Id == variableId);
@@ -514,8 +514,7 @@ namespace BraviDor.Data
 
         public List<Computer> GetComputers(Guid collectionId)
         {
-            var list = Computers.Where(c => c.CollectionId == collectionId);
-            return list.ToList();
+            return Computers.Where(c => c.CollectionId == collectionId).ToList();
         }
 
         /// <summary>
@@ -648,8 +647,8 @@ namespace BraviDor.Data
         /// </summary>
         public Credentials GetServiceAccount(Guid collectionId = default)
         {
-            var plugin = WellKnown.Plugins.ActiveDirectory.Id;
-            var varABServiceAccount = WellKnown.Plugins.ActiveDirectory.ServiceAccountVariable.Id;
+            var pluginId = WellKnown.Plugins.ActiveDirectory.Id;
+            var serviceAccountVariableId = WellKnown.Plugins.ActiveDirectory.ServiceAccountVariable.Id;
 
             if (collectionId != Guid.Empty
                 && Collections.Any(c => c.Id == collectionId)
@@ -658,25 +657,25 @@ namespace BraviDor.Data
                 var collection = Collections.FirstOrDefault(c => c.Id == collectionId);
                 if (collection.EventMapId == WellKnown.EventMaps.GoldenImageEventMap.Id)
                 {
-                    plugin = WellKnown.Plugins.Hypervisor.Id;
-                    varABServiceAccount = WellKnown.Plugins.Hypervisor.AdCredentialsConfigVariable.Id;
+                    pluginId = WellKnown.Plugins.Hypervisor.Id;
+                    serviceAccountVariableId = WellKnown.Plugins.Hypervisor.AdCredentialsConfigVariable.Id;
                 }
 
-                var var = collection?.GetOverriddenVariable(varABServiceAccount, plugin);
-                if (var == null)
+                var overriddenVariable = collection?.GetOverriddenVariable(serviceAccountVariableId, pluginId);
+                if (overriddenVariable == null)
                 {
-                    var fallback = this.GetVariable(varABServiceAccount, plugin);
+                    var fallback = this.GetVariable(serviceAccountVariableId, pluginId);
                     if (fallback == null) return null;
                     return (Credentials)fallback.Value;
                 }
 
-                return (Credentials)var.Value;
+                return (Credentials)overriddenVariable.Value;
             }
             else
             {
-                var cred = GetVariable(varABServiceAccount, plugin);
-                if (cred == null) return null;
-                return (Credentials)cred.Value;
+                var serviceAccountVariable = GetVariable(serviceAccountVariableId, pluginId);
+                if (serviceAccountVariable == null) return null;
+                return (Credentials)serviceAccountVariable.Value;
             }
         }
 
@@ -686,7 +685,7 @@ namespace BraviDor.Data
         /// </summary>
         public Guid GetComputerCollectionId(string computerName)
         {
-            var computer = Computers.FirstOrDefault((Computer c) => c.Name == computerName);
+            var computer = Computers.FirstOrDefault(c => c.Name == computerName);
             if (computer == null) return Guid.Empty;
 
             return computer.CollectionId;
