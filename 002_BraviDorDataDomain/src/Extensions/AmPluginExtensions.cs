@@ -36,15 +36,15 @@ namespace BraviDor.Data.Domain.Extensions
         {
             // Reuses an existing global variable with the same id, so calling this twice updates
             // one variable instead of adding a duplicate.
-            var newVar = plugin.GlobalVariables.GetItem(variable.Id);
-            if (newVar == null)
+            var pluginVariable = plugin.GlobalVariables.GetItem(variable.Id);
+            if (pluginVariable == null)
             {
                 // The type and override scopes are used only when the variable is created; an
                 // existing variable keeps its own.
-                newVar = plugin.NewPluginVariable(environmentId, variable, type, overrideScopes);
-                plugin.GlobalVariables.Add(newVar);
+                pluginVariable = plugin.NewPluginVariable(environmentId, variable, type, overrideScopes);
+                plugin.GlobalVariables.Add(pluginVariable);
             }
-            newVar.Value = value;
+            pluginVariable.Value = value;
 
             // Pass doNotSave to batch several changes and save the plugin once afterwards.
             if(doNotSave == false)

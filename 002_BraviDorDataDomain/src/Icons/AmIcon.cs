@@ -67,7 +67,7 @@ namespace BraviDor.Data.Domain.Icons
         {
             return new AmIcon()
             {
-                Image = AmIconUtilities.ExtracImageFromFile(path)
+                Image = AmIconUtilities.ExtractImageFromFile(path)
             };
         }
 

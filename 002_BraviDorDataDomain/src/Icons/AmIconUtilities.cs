@@ -7,7 +7,7 @@ namespace BraviDor.Data.Domain.Icons
         /// <summary>
         /// Loads the image in the file; the image is copied so the file is not kept open.
         /// </summary>
-        internal static Image ExtracImageFromFile(string path)
+        internal static Image ExtractImageFromFile(string path)
         {
             using (var stream = System.IO.File.OpenRead(path))
             using (var image = Image.FromStream(stream))

@@ -19,9 +19,9 @@ namespace BraviDor.Data.Domain.Menu
         }
 
 
-        public ContentType(MenuItemType contentType)
+        public ContentType(MenuItemType menuItemType)
         {
-            _menuItemType = contentType;
+            _menuItemType = menuItemType;
         }
 
         /// <summary>

@@ -23,10 +23,9 @@ namespace BraviDor.Data.Domain.Menu
             }
             // Returns both categories and packages so packages can be nested under their
             // categories in one pass.
-            var domainItems = ApplicationContext.Current.GetContext<IDataManagerContainer>().Current
+            return ApplicationContext.Current.GetContext<IDataManagerContainer>().Current
                 .Repository.GetAllDomainItems().Where(d => d.Criteria.GetContainedType() == typeof(AmPackageCategory)
                 || d.Criteria.GetContainedType() == typeof(AmPackage)).ToList();
-            return domainItems;
         }
 
         protected override void AssignParentlessMenuItem(AmMenuItem packageCategoriesNode, AmMenuItem menuItem)

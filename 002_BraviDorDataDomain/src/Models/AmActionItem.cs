@@ -108,11 +108,11 @@ public class AmActionItem : DependableObject<AmActionItem>, IAmAction, IParent
 	{
 		// The icon file is expected as "icon.png" in the same folder as the template file. This
 		// throws if ActionItemTemplate is null.
-		var originalIcon = Path.Combine(Path.GetDirectoryName(ActionItemTemplate.TemplatePath), "icon.png");
-		if (!System.IO.File.Exists(originalIcon))
+		var iconPath = Path.Combine(Path.GetDirectoryName(ActionItemTemplate.TemplatePath), "icon.png");
+		if (!System.IO.File.Exists(iconPath))
 			return null;
 
-		return AmIconUtilities.ExtracImageFromFile(originalIcon);
+		return AmIconUtilities.ExtractImageFromFile(iconPath);
 	}
 
 	public override AmActionItem Clone()
@@ -139,7 +139,7 @@ public class AmActionItem : DependableObject<AmActionItem>, IAmAction, IParent
 		return actionItem;
 	}
 
-	#region IParent impplemetation
+	#region IParent implementation
 	public void RemoveChild(IChild child)
 	{
 		if (child is AmActionItemVariable variable)

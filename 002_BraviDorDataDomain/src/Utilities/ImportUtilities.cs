@@ -20,7 +20,7 @@ namespace BraviDor.Data.Domain.Utilities
         /// </summary>
         public static AmImportInfo ReadImportInfo(string path)
         {
-            var returnValue = new AmImportInfo();
+            var importInfo = new AmImportInfo();
 
             if (!System.IO.File.Exists(path))
             {
@@ -35,7 +35,7 @@ namespace BraviDor.Data.Domain.Utilities
                     var docContents = XDocument.Load(sr);
                     // Stored as re-serialized text, so original formatting and declaration are not
                     // kept.
-                    returnValue.ContentsXml = docContents.ToString();
+                    importInfo.ContentsXml = docContents.ToString();
                 }
 
                 // read the event map ids of all collection (aka events) in the archive
@@ -61,7 +61,7 @@ namespace BraviDor.Data.Domain.Utilities
                                 {
                                     // Duplicate ids across files are each added; nothing here
                                     // removes repeats.
-                                    returnValue.EventMapIds.Add(eventMapId);
+                                    importInfo.EventMapIds.Add(eventMapId);
                                 }
                                 else
                                 {
@@ -77,7 +77,7 @@ namespace BraviDor.Data.Domain.Utilities
                 }
             }
 
-            return returnValue;
+            return importInfo;
         }
     }
 }

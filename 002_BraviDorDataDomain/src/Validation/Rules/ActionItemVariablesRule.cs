@@ -27,7 +27,7 @@ namespace BraviDor.Data.Domain.Validation.Rules
         {
             // A non-action-item object throws instead of producing a validation error.
             var actionItemObject = businessObject as AmActionItem;
-            if (businessObject as AmActionItem == null)
+            if (actionItemObject == null)
             {
                 throw new InvalidArgumentException();
             }

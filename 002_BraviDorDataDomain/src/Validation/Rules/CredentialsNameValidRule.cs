@@ -49,8 +49,8 @@ namespace BraviDor.Data.Domain.Validation.Rules
                 return validationResult;
             }
 
-            var match = new Regex(@"((?:[a-z\.][a-z0-9_\.]*))\\((?:[-_a-z0-9-_]+))", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            if(!match.Match(credentials.UserName).Success)
+            var userNameRegex = new Regex(@"((?:[a-z\.][a-z0-9_\.]*))\\((?:[-_a-z0-9-_]+))", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if(!userNameRegex.Match(credentials.UserName).Success)
                 validationResult.AddErrorMessage(this._errorMessage);
 
             return validationResult;

@@ -27,11 +27,11 @@ namespace BraviDor.Data.Domain.Validation.Rules
                 throw new InvalidOperationException("Existing collection parent rule applied to non-collection object. Consider fixing that.");
             }
 
-            var prop = businessObject.GetPropertyOfType<AmCollection>(propertyName);
+            var parentCollection = businessObject.GetPropertyOfType<AmCollection>(propertyName);
             var result = new ValidationResult();
 
             // A missing parent is allowed, for example for a top-level collection, so null passes.
-            if(prop == null)
+            if(parentCollection == null)
                 return result;
             // The parent must exist among the collections of the object's own environment, matched
             // by Id only.
@@ -39,9 +39,9 @@ namespace BraviDor.Data.Domain.Validation.Rules
                 !ApplicationContext.Current.GetContext<IDataManagerContainer>()
                                    .GetById(businessObject.EnvironmentInfo.Id)
                                    .Repository.GetDomainItemsOfType<AmCollection>()
-                                   .Any(di => di.BusinessItem.Id == prop.Id))
+                                   .Any(di => di.BusinessItem.Id == parentCollection.Id))
             {
-                result.AddErrorMessage(string.Format("Parent collection \"{0}\" doesn't exist in this environment.", prop.Name));
+                result.AddErrorMessage(string.Format("Parent collection \"{0}\" doesn't exist in this environment.", parentCollection.Name));
             }
             return result;
         }

@@ -19,23 +19,23 @@ namespace BraviDor.Data.Domain.Validation.Rules
         public override ValidationResult Validate(ISimpleValidatable businessObject, string propertyName)
         {
             // Any object other than AmVariableFilter throws.
-            var amObject = businessObject as AmVariableFilter;
+            var variableFilter = businessObject as AmVariableFilter;
 
-            if (amObject == null)
+            if (variableFilter == null)
             {
                 throw new InvalidOperationException("Non-AmVariableFilter object being validated in FilteredValueTypeValidationRule. Consider changing.");
             }
 
             var result = new ValidationResult();
-            var var = amObject.Parent as AmVariable;
+            var parentVariable = variableFilter.Parent as AmVariable;
             // For an AmVariable parent its declared Type is used; for any other parent the runtime
             // type of the parent itself is used.
-            var type = var != null ? var.Type : amObject.Parent.GetType();
+            var type = parentVariable != null ? parentVariable.Type : variableFilter.Parent.GetType();
             // A null filter value always passes; otherwise the types must match exactly, so a
             // derived type fails.
-            if(amObject.Value != null && amObject.Value.GetType() != type)
+            if(variableFilter.Value != null && variableFilter.Value.GetType() != type)
             {
-                result.AddErrorMessage(string.Format("The specified filtered variable value type \"{0}\" does not match the original value type \"{1}\".", amObject.Value.GetType().FullName, type.FullName));
+                result.AddErrorMessage(string.Format("The specified filtered variable value type \"{0}\" does not match the original value type \"{1}\".", variableFilter.Value.GetType().FullName, type.FullName));
             }
 
             return result;

@@ -45,11 +45,11 @@ namespace BraviDor.Data.Domain.Validation.Rules
             var valueToCheck = businessObject.GetPropertyOfType<string>(propertyName);
             IEnumerable<Tuple<Guid, string>> existingValues;
             // Only items of type T in the object's own environment are compared.
-            var existingValuesCache =
+            var dataManager =
                 ApplicationContext.Current.GetContext<IDataManagerContainer>().GetById(
                     businessObject.EnvironmentInfo.Id);
 
-            existingValues = from di in existingValuesCache.Repository.GetDomainItemsOfType<T>()
+            existingValues = from di in dataManager.Repository.GetDomainItemsOfType<T>()
                              select new Tuple<Guid, string>(di.BusinessItem.Id, di.BusinessItem.Name);
             var result = new ValidationResult();
             ValidateForUniqueness(
