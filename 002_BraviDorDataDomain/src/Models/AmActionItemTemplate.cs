@@ -59,9 +59,7 @@ public class AmActionItemTemplate : ConcreteObject<AmActionItemTemplate>, IParen
 
 		foreach (var field in Fields)
 		{
-			var fi = CreateVariableInstance(package, actionItem, field);
-
-			actionItem.Variables.Add(fi);
+			actionItem.Variables.Add(CreateVariableInstance(package, actionItem, field));
 		}
 
 		actionSet.ActionItems.Add(actionItem);
@@ -73,50 +71,50 @@ public class AmActionItemTemplate : ConcreteObject<AmActionItemTemplate>, IParen
 	{
 		// Every writable property is copied by reflection, and ICloneable values are cloned so the
 		// instance does not share them with the template field.
-		var tfProperties = field.GetType().GetProperties();
+		var fieldProperties = field.GetType().GetProperties();
 
-		var fi = AmActionItemVariable.NewAmActionItemVariable();
-		fi.Type = field.Type;
+		var variable = AmActionItemVariable.NewAmActionItemVariable();
+		variable.Type = field.Type;
 
-		foreach (var property in tfProperties)
+		foreach (var property in fieldProperties)
 		{
 			// VariableValue is skipped so the instance keeps its own holder and does not share the
 			// template's. VariableFilters is skipped because its setter always throws.
 			if (property.CanWrite && property.Name != nameof(field.VariableValue) && property.Name != nameof(field.VariableFilters))
 			{
-				var piFi = fi.GetType().GetProperty(property.Name);
-				if (piFi != null && piFi.CanWrite)
+				var targetProperty = variable.GetType().GetProperty(property.Name);
+				if (targetProperty != null && targetProperty.CanWrite)
 				{
-					var v = property.GetValue(field, null);
+					var value = property.GetValue(field, null);
 
-					piFi.SetValue(fi, v is ICloneable vc ? vc.Clone() : v, null);
+					targetProperty.SetValue(variable, value is ICloneable cloneable ? cloneable.Clone() : value, null);
 				}
 			}
 		}
 		// The instance reuses the field's Id, so instances made from one template share variable
 		// Ids. A new Id is only made when the field has none.
-		fi.Id = field.Id == Guid.Empty ? Guid.NewGuid() : field.Id;
+		variable.Id = field.Id == Guid.Empty ? Guid.NewGuid() : field.Id;
 
-		fi.OriginId = actionItem.Id;
-		fi.SetParent(actionItem);
+		variable.OriginId = actionItem.Id;
+		variable.SetParent(actionItem);
 
-		SetPackageGuidPropertyForImportedFileFolder(package.Id, fi);
+		SetPackageGuidPropertyForImportedFileFolder(package.Id, variable);
 
-		return fi;
+		return variable;
 	}
 
-	private void SetPackageGuidPropertyForImportedFileFolder(Guid componentGuid, IAmVariable variable)
+	private void SetPackageGuidPropertyForImportedFileFolder(Guid packageId, IAmVariable variable)
 	{
 		// Imported files and folders are stamped with the owning package's Id. Note that this
 		// mutates the value object.
-		var obj = ((IAmVariableValue)variable).Value;
-		if (obj is ImportedFile file)
+		var value = variable.Value;
+		if (value is ImportedFile file)
 		{
-			file.PackageGuid = componentGuid;
+			file.PackageGuid = packageId;
 		}
-		else if (obj is ImportedFolder folder)
+		else if (value is ImportedFolder folder)
 		{
-			folder.PackageGuid = componentGuid;
+			folder.PackageGuid = packageId;
 		}
 	}
 
@@ -138,7 +136,7 @@ public class AmActionItemTemplate : ConcreteObject<AmActionItemTemplate>, IParen
 
 	#region DataPortalMethods
 
-	protected override void DeleteInObject(Criteria obj)
+	protected override void DeleteInObject(Criteria criteria)
 	{
 		throw new NotSupportedException();
 	}

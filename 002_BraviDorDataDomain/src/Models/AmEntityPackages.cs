@@ -18,11 +18,10 @@ public class AmEntityPackages : ConcreteObjectList<AmEntityPackages, AmEntityPac
 	}
 
 	/// <summary>
-	/// Casts through object because the generic clone returns the base list type, not this concrete
-	/// list.
+	/// GetClone returns object, so the result is cast to this list type.
 	/// </summary>
 	public override AmEntityPackages Clone()
 	{
-		return (AmEntityPackages)(object)((BusinessListBase<AmEntityPackage>)this).GetClone();
+		return (AmEntityPackages)GetClone();
 	}
 }

@@ -40,7 +40,7 @@ public class AmEventMap : ConcreteObject<AmEventMap>
 		return Client.DataPortal.Fetch<AmEventMap>(criteria);
 	}
 
-	protected override void DeleteInObject(Criteria obj)
+	protected override void DeleteInObject(Criteria criteria)
 	{
 		throw new NotSupportedException();
 	}

@@ -163,20 +163,20 @@ public class AmLayer : ConcreteObject<AmLayer>, ILockable, ICriteriaContainer, I
 	public static List<AmEntityPackage> GetLayerPackages(Guid id, Guid environmentId)
 	{
 		List<AmEntityPackage> entityPackages = new();
-		AmLayer obj = null;
+		AmLayer layer = null;
 		try
 		{
-			obj = GetLayer(id, environmentId);
+			layer = GetLayer(id, environmentId);
 		}
 		catch
 		{
 		}
 
-		if (obj != null)
+		if (layer != null)
 		{
 			// Builds new entities holding only order number and package; install targets are fresh
 			// defaults, not copied.
-			entityPackages.AddRange(obj.LayerPackages.Select(cp => new AmEntityPackage { OrderNumber = cp.OrderNumber, Package = cp.Package }));
+			entityPackages.AddRange(layer.LayerPackages.Select(cp => new AmEntityPackage { OrderNumber = cp.OrderNumber, Package = cp.Package }));
 		}
 
 		return entityPackages;

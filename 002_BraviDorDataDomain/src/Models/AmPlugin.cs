@@ -52,7 +52,7 @@ public class AmPlugin : ConcreteObject<AmPlugin>, IMetadataContainer, IParent, I
     }
 
     /// <inheritdoc />
-    protected override void DeleteInObject(Criteria obj)
+    protected override void DeleteInObject(Criteria criteria)
     {
         // Plugins cannot be deleted through the data portal.
         throw new NotSupportedException();

@@ -49,9 +49,9 @@ public class DataManagerContainer : IDataManagerContainer
 		_managers.Add(dataManager);
 	}
 
-	public void Unregister(Guid environmentManagerId)
+	public void Unregister(Guid environmentId)
 	{
-		_managers.RemoveAll(m => m.EnvironmentId == environmentManagerId);
+		_managers.RemoveAll(m => m.EnvironmentId == environmentId);
 	}
 
 	public IAmDtapRepository GetEnvironmentsRepository()

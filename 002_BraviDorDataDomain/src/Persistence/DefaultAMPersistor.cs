@@ -846,7 +846,7 @@ public class DefaultAMPersistor : IAMRepository
         throw new PersistorUnselectedException(ExceptionMessage);
     }
 
-    public string GetMediaFolder(AmMediaInfo amMediaInfo, string pathToRevisiDeleteRevisionon)
+    public string GetMediaFolder(AmMediaInfo amMediaInfo, string pathToRevision)
     {
         throw new PersistorUnselectedException(ExceptionMessage);
     }

@@ -20,7 +20,7 @@ namespace BraviDor.Data.Domain.Persistence
         private const string ExceptionMessage = "Current persistor is not meant to be used " +
                 "for read/write operations. Provide non-default IAmEnvironmentsRepository implementation.";
 
-        public void AddEnvironment(AmEnvironment envrionment)
+        public void AddEnvironment(AmEnvironment environment)
         {
             throw new PersistorUnselectedException(ExceptionMessage);
         }

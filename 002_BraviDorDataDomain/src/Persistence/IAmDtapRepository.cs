@@ -12,11 +12,7 @@ namespace BraviDor.Data.Domain.Persistence;
 /// </summary>
 public interface IAmDtapRepository
 {
-    /// <summary>
-    /// The parameter name suggests a copy of an existing environment, but any AmEnvironment is
-    /// accepted.
-    /// </summary>
-    void AddEnvironment(AmEnvironment copiedEnvironment);
+    void AddEnvironment(AmEnvironment environment);
 
     void EditEnvironment(AmEnvironment environment);
 

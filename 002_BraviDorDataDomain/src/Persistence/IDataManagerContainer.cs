@@ -16,9 +16,9 @@ public interface IDataManagerContainer
     void Register(IEnvironmentManager dataManager);
 
     /// <summary>
-    /// Register takes the manager, but Unregister takes only its id.
+    /// Register takes the manager, but Unregister takes only its environment id.
     /// </summary>
-    void Unregister(Guid environmentManagerId);
+    void Unregister(Guid environmentId);
 
     IAmDtapRepository GetEnvironmentsRepository();
 

@@ -63,10 +63,10 @@ public class AmDtapChain : ConcreteObject<AmDtapChain>, IParent
         return DataPortal.Fetch<AmDtapChain>(new Criteria(typeof(AmDtapChain), id, environmentId));
     }
 
-    protected override void DeleteInObject(Criteria obj)
+    protected override void DeleteInObject(Criteria criteria)
     {
         // Criteria without an id are rejected with an argument error rather than ignored.
-        if (obj is not IIdObject idObject) throw new InvalidArgumentException();
+        if (criteria is not IIdObject idObject) throw new InvalidArgumentException();
 
         ApplicationContext.Current.GetContext<IDataManagerContainer>().GetEnvironmentsRepository()
             .DeleteDtapChain(idObject.Id);
@@ -81,9 +81,9 @@ public class AmDtapChain : ConcreteObject<AmDtapChain>, IParent
         return new();
     }
 
-    protected override DataPortalResult FetchInObject(Criteria obj)
+    protected override DataPortalResult FetchInObject(Criteria criteria)
     {
-        if (obj is not IIdObject idObject) throw new InvalidArgumentException();
+        if (criteria is not IIdObject idObject) throw new InvalidArgumentException();
         var dtapChain = ApplicationContext.Current.GetContext<IDataManagerContainer>().GetEnvironmentsRepository()
             .GetDtapChain(idObject.Id);
         // Whatever the repository returns, including null, becomes the result; there is no

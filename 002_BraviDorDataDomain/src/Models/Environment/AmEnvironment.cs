@@ -193,10 +193,10 @@ namespace BraviDor.Data.Domain.Models.Environment
             return DataPortal.Fetch<AmEnvironment>(new Criteria(typeof(AmEnvironment), id.ToString(), id.ToString()));
         }
 
-        protected override void DeleteInObject(Criteria obj)
+        protected override void DeleteInObject(Criteria criteria)
         {
             // Criteria without an id are rejected with an argument error.
-            if (!(obj is IIdObject idObject)) throw new InvalidArgumentException();
+            if (!(criteria is IIdObject idObject)) throw new InvalidArgumentException();
 
             ApplicationContext.Current.GetContext<IDataManagerContainer>().GetEnvironmentsRepository()
                 .DeleteEnvironment(idObject.Id);
@@ -212,9 +212,9 @@ namespace BraviDor.Data.Domain.Models.Environment
             return new();
         }
 
-        protected override DataPortalResult FetchInObject(Criteria obj)
+        protected override DataPortalResult FetchInObject(Criteria criteria)
         {
-            if (!(obj is IIdObject idObject)) throw new InvalidArgumentException();
+            if (!(criteria is IIdObject idObject)) throw new InvalidArgumentException();
 
             var environment = ApplicationContext.Current.GetContext<IDataManagerContainer>().GetEnvironmentsRepository()
                 .GetEnvironment(idObject.Id);

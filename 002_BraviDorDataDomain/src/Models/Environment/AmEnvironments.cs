@@ -124,8 +124,8 @@ namespace BraviDor.Data.Domain.Models.Environment
         {
             // First throws InvalidOperationException when no environment has this Id, so removing
             // an unknown Id does not silently do nothing.
-            var remove = this.First(e => e.Id == environmentId);
-            Remove(remove);
+            var environment = this.First(e => e.Id == environmentId);
+            Remove(environment);
         }
         public override AmEnvironments Clone()
         {

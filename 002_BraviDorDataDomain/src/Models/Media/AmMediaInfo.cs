@@ -231,11 +231,11 @@ namespace BraviDor.Data.Domain.Models.Media
 
         #region Server side methods
 
-        protected override void DeleteInObject(Criteria obj)
+        protected override void DeleteInObject(Criteria criteria)
         {
             // Criteria that are not IIdObject are ignored: nothing is deleted and no error is
             // raised.
-            if (obj is IIdObject criterion)
+            if (criteria is IIdObject criterion)
             {
                 ApplicationContext.Current.GetContext<IDataManagerContainer>().Current.Repository
                     .DeleteMedia(criterion.Id);

@@ -108,7 +108,7 @@ public class AmMediaRevision : DependableObject<AmMediaRevision>
         // Guid.Empty.
         var responsePackage =
             DataPortal.SendRequest<RevisionFolderRequest, RevisionFolderResponse>(
-                new RevisionFolderRequest(((IIdObject)Parent).Id, RevisionNo));
+                new RevisionFolderRequest(Parent.Id, RevisionNo));
         return responsePackage.RevisionFolder;
     }
 }

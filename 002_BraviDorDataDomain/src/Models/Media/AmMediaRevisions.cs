@@ -53,10 +53,10 @@ namespace BraviDor.Data.Domain.Models.Media
 
         private void SetRevisionNo(AmMediaRevision mediaRevision)
         {
-            mediaRevision.RevisionNo = GetRevisionIndex();
+            mediaRevision.RevisionNo = GetNextRevisionNo();
         }
 
-        private int GetRevisionIndex()
+        private int GetNextRevisionNo()
         {
             // An empty list starts numbering at 1.
             if (!this.Any())

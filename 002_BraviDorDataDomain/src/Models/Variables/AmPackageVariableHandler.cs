@@ -25,10 +25,10 @@ namespace BraviDor.Data.Domain.Models.Variables
 
         public IAmVariable GetVariable(Guid variableId, Guid originId)
         {
-            var result = GetGlobalVariable(variableId, originId);
+            var globalVariable = GetGlobalVariable(variableId, originId);
             // The private list is used only when the origin is this package and no global match
             // exists; overrides are then not consulted.
-            if (result == null && Container.Id == originId)
+            if (globalVariable == null && Container.Id == originId)
             {
                 return Container.PrivateVariables.FirstOrDefault(v => v.Id == variableId);
             }
@@ -36,7 +36,7 @@ namespace BraviDor.Data.Domain.Models.Variables
             var overriddenVariable = Container.OverriddenVariables.FirstOrDefault(v => v.Id == variableId && v.OriginId == originId);
 
             // An override with the same id and origin takes precedence over the global variable.
-            return ((IAmVariable)overriddenVariable ?? result);
+            return ((IAmVariable)overriddenVariable ?? globalVariable);
         }
 
         public List<IAmVariable> GetPackageVariables()

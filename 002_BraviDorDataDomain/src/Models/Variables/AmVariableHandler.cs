@@ -80,13 +80,13 @@ namespace BraviDor.Data.Domain.Models.Variables
         public AmVariable GetGlobalOrPrivateVariable(Guid variableId, Guid originId)
         {
             var container = GetVariablesContainer(originId);
-            var globalVariable = container.GlobalVariables.FirstOrDefault(v => v.Id == variableId);
-            if (globalVariable == null)
+            var variable = container.GlobalVariables.FirstOrDefault(v => v.Id == variableId);
+            if (variable == null)
             {
-                globalVariable = container.PrivateVariables.FirstOrDefault(v => v.Id == variableId);
+                variable = container.PrivateVariables.FirstOrDefault(v => v.Id == variableId);
             }
 
-            return globalVariable;
+            return variable;
         }
 
         /// <summary>
